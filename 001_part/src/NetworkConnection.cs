@@ -20,7 +20,7 @@ public class NetworkConnection : MonoBehaviour
 	private bool connected = false;
 	private string ip = "0.0.0.0";
 	//broadcast address used to announce the server
-	private string ip_broadcast = "255.255.255.255";
+	public string ip_broadcast = "255.255.255.255";
 	private string server_name = string.Empty;
 	
 	public static string status = "off";
@@ -220,9 +220,21 @@ public class NetworkConnection : MonoBehaviour
 			isConnected = true;
 		}
 		
-		networkMode = "controller";
+		if (!iPhoneSettings.model.StartsWith("iPad")) networkMode = "controller";
 		if (isConnected == false) {
 			networkMessage = "Please check your local WiFi is on.";
+		}
+	}
+
+	//#################
+	// GUI
+	//#################
+	public void OnGUI()
+	{
+		GUI.Label(new Rect(10, 10, 300, 30), networkMessage);
+		if (GUI.Button(new Rect(10, 40, 64, 64), gameControlGUI)) {
+			if (status == "off") status = "idle";
+			else StopNetwork ();
 		}
 	}
 

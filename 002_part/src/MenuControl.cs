@@ -597,6 +597,7 @@ public class MenuControl : MonoBehaviour {
 			maxID = 0;
 			
 			if(GUI.Button(new Rect(40,50,200,50),string.Empty,"label")) {
+				gameControl.menu = "credits";
 				
 				buttonPressed();
 			}
@@ -717,6 +718,7 @@ public class MenuControl : MonoBehaviour {
 					gameControl.PlaySound(soundMedal);
 				}
 			}
+			if(GUI.Button(AddRect(buttonRight1Rect, fromRightRect), "Load Game", customButton)) gameControl.menu = "saves";
 			
 		break;
 		

@@ -26,7 +26,7 @@ var missionPickupsConstrained = UnityEngine.Mathf.Clamp(gameControl.missionPicku
 gui = gameControl.missionWord.Substring(0, missionPickupsConstrained);
 }
 else {
-gui = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((object)(string.Empty)), ((object)(gameControl.missionPickups))), " of "), ((object)(gameControl.targetPickups)));
+gui = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, ((object)(gameControl.missionPickups))), " of "), ((object)(gameControl.targetPickups)));
 }
 // Only refresh if the text changes from last time
 if(myLastScore != gui) {

@@ -112,7 +112,7 @@ public class RemoteControl : MonoBehaviour {
 			if (Network.peerType == NetworkPeerType.Server) {
 				serverData = string.Empty + gameControl.status + ":" + gameControl.menu;
 				if (lastserverData != serverData) {
-					networkView.RPC("ServerInfo", RPCMode.Server, serverData);
+					networkView.RPC("ServerInfo", RPCMode.Others, serverData);
 					lastserverData = serverData;
 				}
 			}

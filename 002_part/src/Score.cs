@@ -19,7 +19,7 @@ myLastScore = "0";
 public virtual void Update() {
 if(gameControl.status == 1) {
 ((UnityEngine.Behaviour)(((UnityEngine.Component)(this)).guiText)).enabled = true;
-string gui = Boo.Lang.Runtime.RuntimeServices.op_Addition(((object)(string.Empty)), ((object)(gameControl.missionScore)));
+string gui = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, ((object)(gameControl.missionScore)));
 // Only change the text if it is different
 if(myLastScore != gui) {
 ((UnityEngine.Component)(this)).guiText.text = gui;
