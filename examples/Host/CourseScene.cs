@@ -19,6 +19,8 @@ public static class CourseScene {
 		(90, 0, 0, "snow", 15000, 25000, "dude", 2),
 	};
 
+	/// <summary>The rider's origin rides this high above its board's bottom (Boarder counts the ground as under it within 0.85).</summary>
+	const float RideHeight = 0.8f;
 	const float Slope = 10, Drop = 25, Period = 410, EdgeZ = 150;
 	static readonly float Tan = Mathf.Tan(Slope * Mathf.Deg2Rad);
 	public static readonly Vector3 RampA = new Vector3(0, -5, 0);
@@ -35,7 +37,7 @@ public static class CourseScene {
 		GameObject environment = new GameObject("Environment");
 		new GameObject("RampA").transform.position = RampA;
 		new GameObject("RampB").transform.position = RampB;
-		new GameObject("DummyStart").transform.position = OnTrack(0, 0);
+		new GameObject("DummyStart").transform.position = OnTrack(0, 0, RideHeight);
 		Track(environment, -30, EdgeZ);
 		Track(environment, EdgeZ, Period + 30);
 		// The rail rises out of the lower track: buried at its start, 0.6 above it at its end.
@@ -43,7 +45,8 @@ public static class CourseScene {
 		rail.GetComponent<BoxCollider>().center = new Vector3(0, -0.15f, 15);
 		rail.transform.parent = environment.transform;
 		Box("MoveTrigger", OnTrack(0, Period - 15, 15), 0, new Vector3(60, 30, 2), true);
-		foreach (float z in new float[] { 60, 230 }) Box("Tree" + z, OnTrack(-12, z, 6), 0, new Vector3(3, 12, 3), true);
+		Box("Tree1", OnTrack(-6, 60, 6), 0, new Vector3(4, 12, 4), true);
+		Box("Tree2", OnTrack(8, 290, 6), 0, new Vector3(4, 12, 4), true);
 
 		GameObject explosion = Engine.CreatePrefab("Explosion", typeof(ParticleEmitter), typeof(Explosion));
 		Pickup crate = PickupAt("HintCrate", OnTrack(0, 25, 1));
@@ -80,18 +83,18 @@ public static class CourseScene {
 	static GameObject Rider() {
 		GameObject player = new GameObject("Player1", typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource), typeof(Boarder));
 		player.layer = 9;
-		player.transform.position = OnTrack(0, 0);
+		player.transform.position = OnTrack(0, 0, RideHeight);
 		player.transform.rotation = Quaternion.Euler(Slope, 0, 0);
 		BoxCollider box = player.GetComponent<BoxCollider>();
-		box.center = new Vector3(0, 0.5f, 0);
+		box.center = new Vector3(0, 0.5f - RideHeight, 0);
 		box.size = new Vector3(0.6f, 1, 1.6f);
-		GameObject model = Child(player, "Model", Vector3.zero, typeof(Animation), typeof(BoarderAnimation));
+		GameObject model = Child(player, "Model", new Vector3(0, -RideHeight, 0), typeof(Animation), typeof(BoarderAnimation));
 		model.GetComponent<BoarderAnimation>().parentController = player;
 		Child(model, "Board", Vector3.zero, typeof(Renderer));
-		Child(model, "Dude", new Vector3(0, 0.8f, 0), typeof(Renderer));
+		Child(model, "Dude", Vector3.zero, typeof(Renderer));
 		Boarder boarder = player.GetComponent<Boarder>();
 		boarder.playerModel = model;
-		boarder.myTrail = new[] { Child(player, "Tail", new Vector3(0, 0.2f, -0.7f)), Child(player, "Nose", new Vector3(0, 0.2f, 0.7f)) };
+		boarder.myTrail = new[] { Child(player, "Tail", new Vector3(0, 0.2f - RideHeight, -0.7f)), Child(player, "Nose", new Vector3(0, 0.2f - RideHeight, 0.7f)) };
 		boarder.boardTrail = Engine.CreatePrefab("BoardTrail", typeof(Renderer));
 		Child(player, "SprayParticles", new Vector3(0, 0.3f, 0.6f), typeof(ParticleSystem));
 		new GameObject("Skidmarks", typeof(MeshFilter), typeof(Renderer), typeof(Skidmarks));

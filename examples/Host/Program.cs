@@ -48,7 +48,11 @@ public static class Host {
 				case "frames": Engine.Frames(int.Parse(words[1])); return "";
 				case "show": return Show();
 				case "click": GUI.ClickLabel(rest); Engine.Frames(2); return "";
-				case "tap": Input.Tap(F(words[1]), F(words[2])); Engine.Frames(2); return "";
+				case "tap":
+					Input.Tap(F(words[1]), F(words[2]));
+					GUI.ClickAt(F(words[1]), Screen.height - F(words[2]));
+					Engine.Frames(2);
+					return "";
 				case "touch": Input.Touch(F(words[1]), F(words[2])); return "";
 				case "untouch": Input.Untouch(); return "";
 				case "tilt": Input.SetAcceleration(new Vector3(F(words[1]), F(words[2]), F(words[3]))); return "";
@@ -79,7 +83,7 @@ public static class Host {
 	public static string Show() {
 		var sb = new StringBuilder();
 		sb.AppendLine("scene " + Application.loadedLevelName + ", screen " + Screen.width + "x" + Screen.height);
-		foreach (GuiItem item in GUI.lastFrame) {
+		foreach (GuiItem item in GUI.lastFrame.Where(i => i.color.a > 0)) {
 			Rect r = item.screenRect;
 			string what = !string.IsNullOrEmpty(item.text) ? "\"" + item.text.Replace("\n", "\\n") + "\"" : "[" + item.texture + "]";
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0,-7} {1} at {2:0},{3:0} {4:0}x{5:0}", item.kind, what, r.x, r.y, r.width, r.height));

@@ -5,8 +5,7 @@ using UnityEngine;
 public static class StartScenes {
 	public static void Register() {
 		Engine.RegisterScene("start", () => {
-			Manager(typeof(GameControl));
-			Manager(typeof(GamePrefs));
+			Manager(typeof(GameControl), typeof(GamePrefs));
 			Manager(typeof(MenuControl));
 			Manager(typeof(FadeInOut));
 			Manager(typeof(RemoteControl), typeof(NetworkView));
