@@ -41,7 +41,7 @@ public class RemoteTests : TestSupport.Fresh {
 		return done();
 	}
 
-	static RemoteControl Main(string model) {
+	static RemoteControl MainScene(string model) {
 		NetworkConnection.status = "off";
 		NetworkConnection.networkMessage = "Network idle.";
 		Host.Start("Main");
@@ -52,7 +52,7 @@ public class RemoteTests : TestSupport.Fresh {
 
 	[Fact]
 	public void RemoteInputReadsTiltGrabRotateAndTouchAndKeepsThemOnAShortMessage() {
-		RemoteControl remote = Main("iPad");
+		RemoteControl remote = MainScene("iPad");
 		remote.RemoteInput("0.25:1:2:1");
 		Assert.Equal((0.25f, 1, 2, true), (remote.accelY, remote.grabID, remote.rotateID, remote.crouch));
 		remote.RemoteInput("-0.5:10:3:0");
@@ -63,7 +63,7 @@ public class RemoteTests : TestSupport.Fresh {
 
 	[Fact]
 	public void ServerInfoReadsStatusAndMenuAndKeepsThemOnAShortMessage() {
-		RemoteControl remote = Main("iPhone");
+		RemoteControl remote = MainScene("iPhone");
 		remote.ServerInfo("1:pause");
 		Assert.Equal((1, "pause"), (remote.serverStatus, remote.serverMenu));
 		remote.ServerInfo("2");
@@ -72,7 +72,7 @@ public class RemoteTests : TestSupport.Fresh {
 
 	[Fact]
 	public void ButtonPressedPausesARunAndOtherwisePressesTheMenusAction() {
-		RemoteControl remote = Main("iPad");
+		RemoteControl remote = MainScene("iPad");
 		GameControl game = Find<GameControl>();
 		game.status = 1;
 		remote.ButtonPressed(0);
@@ -85,13 +85,13 @@ public class RemoteTests : TestSupport.Fresh {
 	[InlineData("iPad", "screen")]
 	[InlineData("iPhone", "controller")]
 	public void CheckSettingsMakesAnIPadTheScreenAndOtherDevicesTheController(string model, string mode) {
-		Main(model);
+		MainScene(model);
 		Assert.Equal(mode, NetworkConnection.networkMode);
 	}
 
 	[Fact]
 	public void TheGameHostsARemoteOnLoopbackTakesItsInputAndHearsItLeave() {
-		RemoteControl remote = Main("iPad");
+		RemoteControl remote = MainScene("iPad");
 		GameControl game = Find<GameControl>();
 		Find<NetworkConnection>().ip_broadcast = "127.0.0.1";
 		Host.Run("click gameControlGUI");
@@ -121,7 +121,7 @@ public class RemoteTests : TestSupport.Fresh {
 		var listener = new TcpListener(IPAddress.Loopback, 25069);
 		listener.Start();
 		try {
-			Main("iPhone");
+			MainScene("iPhone");
 			Host.Run("click gameControlGUI");
 			Assert.Equal(("findScreen", "Looking for game to control."), (NetworkConnection.status, NetworkConnection.networkMessage));
 			using (var announce = new UdpClient()) {
@@ -161,5 +161,37 @@ public class RemoteTests : TestSupport.Fresh {
 		Color[] colours = { Color.red, Color.green, Color.yellow, Color.blue };
 		Assert.Equal(quadrant < 4 ? colours[quadrant] : Color.white, Find<CubeControl>().renderer.sharedMaterial.color);
 		Assert.Equal(10, Find<CubeControl>().transform.eulerAngles.y, 2);
+	}
+
+	[Fact]
+	public void OnTheGameTheRemoteSteersCrouchesJumpsFlipsAndGrabsInsteadOfThePads() {
+		Host.Start();
+		Host.Run("frames 150");
+		Host.Run("load freeroam");
+		Host.Run("frames 2");
+		RemoteControl remote = Find<RemoteControl>();
+		Boarder rider = Find<Boarder>();
+		Find<GameControl>().unpause();
+		Host.Run("frames 2");
+		Assert.True(GameObject.Find("GrabControl").guiTexture.enabled);
+		remote.status = "screen";
+		remote.accelY = 0.5f;
+		remote.crouch = true;
+		Host.Run("frames 20");
+		Assert.Equal(("squat", 0.5f), (rider.myAction, rider.myTurnInput));
+		Assert.False(GameObject.Find("GrabControl").guiTexture.enabled);
+		Assert.False(GameObject.Find("RotateControl").guiTexture.enabled);
+		remote.crouch = false;
+		remote.rotateID = 0;
+		Host.Run("frames 5");
+		Assert.Equal("inair", rider.myAction);
+		rider.rigidbody.velocity += Vector3.up * 10;
+		Host.Run("frames 40");
+		Assert.Contains("Front Flip", rider.jumpMessage);
+		remote.rotateID = 10;
+		remote.grabID = 1;
+		Host.Run("frames 2");
+		Assert.Equal("grab", rider.myAction);
+		Assert.Empty(Engine.Errors);
 	}
 }

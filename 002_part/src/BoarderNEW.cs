@@ -316,7 +316,7 @@ public class BoarderNEW : MonoBehaviour
 			{
 				flag = true;
 			}
-			else if (Input.mousePosition.y < 160f)
+			else if (Input.mousePosition.y > 160f)
 			{
 				if (Input.mousePosition.x < 240f)
 				{

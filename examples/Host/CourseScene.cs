@@ -2,21 +2,20 @@
 // rider starts at DummyStart, rides a 10-degree Track (pickups, a hint crate, trees beside it) to an
 // edge with a 25 m drop, lands on the lower Track, crosses the rail GrindRail and meets MoveTrigger,
 // which carries it back up by RampB - RampA. Off the side edges it falls below RampB and restarts.
-// Free-ride scenes have no clock; "missionN" takes its MissionControl values from the table below.
+// Free-ride scenes ("freeroam", "freesanta", "graveyard", "grind", any name that is not a mission) have no
+// clock; "missionN" takes its MissionControl values from the table below.
 using System;
 using UnityEngine;
 
 public static class CourseScene {
-	public static readonly string[] FreeRides = { "freeroam", "freesanta", "graveyard", "grind" };
-
 	/// <summary>Mission n uses row (n - 1) % 6; every later round of six asks for more (targets × round, +2 pickups a round).</summary>
 	static readonly (float clock, int score, int pickups, string word, int silver, int gold, string bonusType, int bonusID)[] Missions = {
-		(60, 3000, 0, "", 6000, 10000, "grab", 1),
-		(60, 0, 5, "", 6000, 10000, "board", 1),
-		(60, 0, 0, "crazy", 6000, 10000, "dude", 1),
-		(90, 8000, 0, "", 15000, 25000, "grab", 2),
-		(90, 0, 10, "", 15000, 25000, "board", 2),
-		(90, 0, 0, "snow", 15000, 25000, "dude", 2),
+		(30, 15000, 0, "", 25000, 35000, "grab", 1),
+		(30, 0, 8, "", 12000, 16000, "board", 1),
+		(30, 0, 0, "crazy", 12000, 16000, "dude", 1),
+		(45, 25000, 0, "", 35000, 45000, "grab", 2),
+		(45, 0, 12, "", 20000, 25000, "board", 2),
+		(45, 0, 0, "snow", 20000, 25000, "dude", 2),
 	};
 
 	/// <summary>The rider's origin rides this high above its board's bottom (Boarder counts the ground as under it within 0.85).</summary>
@@ -55,9 +54,9 @@ public static class CourseScene {
 		crate.explosion = explosion.GetComponent<Explosion>();
 		var row = mission < 0 ? default : Missions[mission % Missions.Length];
 		int round = mission / Missions.Length + 1;
-		foreach (float z in new float[] { 50, 80, 110, 280, 360 }) {
+		foreach (float z in new float[] { 50, 110, 360 }) {
 			Pickup pickup = PickupAt("Pickup", OnTrack(0, z, 1));
-			if (row.word != null && row.word != "") pickup.gameObject.AddComponent<TextMesh>();
+			if (!string.IsNullOrEmpty(row.word)) pickup.gameObject.AddComponent<TextMesh>();
 		}
 		MissionControl control = new GameObject("MissionControl", typeof(MissionControl)).GetComponent<MissionControl>();
 		control.startMenu = "brief";
@@ -73,7 +72,10 @@ public static class CourseScene {
 			control.bonusType = row.bonusType;
 			control.bonusID = row.bonusID;
 		}
-		else control.bonusType = "board";
+		else {
+			control.bonusType = "board";
+			control.bonusID = 1;
+		}
 
 		GameObject player = Rider();
 		BuildCamera(player);
@@ -115,7 +117,7 @@ public static class CourseScene {
 		GameObject timer = Text("Timer", 0, 0.7f, typeof(GUIText));
 		Text("AllInOneGUI", 0.02f, 0.95f, typeof(AudioSource), typeof(AllInOneGUI)).GetComponent<AllInOneGUI>().timeGUI = timer.GetComponent<GUIText>();
 		Text("Clock", 0.5f, 0.95f, typeof(Clock));
-		Text("Score", 0.8f, 0.95f, typeof(Score));
+		Text("Score", 0.8f, 0.95f, typeof(Score)).GetComponent<GUIText>().text = "0";
 		Text("PickupGUI", 0.8f, 0.88f, typeof(PickupGUI));
 		GameObject jumpBase = Texture("JumpBase", 0.5f, 0.6f, new Rect(-100, -30, 200, 60), typeof(JumpBase));
 		Text("JumpMessage", 0.5f, 0.62f, typeof(JumpMessage)).GetComponent<JumpMessage>().jumpBaseGUI = jumpBase.GetComponent<GUITexture>();

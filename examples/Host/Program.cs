@@ -20,6 +20,7 @@ public static class Host {
 			string output = Run(line);
 			if (output.Length > 0) Console.WriteLine(output);
 		}
+		Application.Quit();
 		Network.Reset();
 	}
 
