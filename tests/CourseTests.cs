@@ -88,7 +88,6 @@ public class CourseTests : TestSupport.Fresh {
 		Host.Run("tilt -0.3 0 0");
 		Host.Run("frames 10");
 		Host.Run("tilt 0 0 0");
-		Until(() => game.hintCounter > 0);                                    // the hint crate, before the jump
 		int score = game.missionScore, pickups = game.missionPickups;
 		Host.Run("touch 240 160");
 		Host.Run("frames 16");
@@ -101,11 +100,12 @@ public class CourseTests : TestSupport.Fresh {
 		int points = int.Parse(rider.jumpMessage.Split('\n')[0]);
 		Assert.True(points > 0);
 		Assert.Equal(score + points + 1000 * (game.missionPickups - pickups), game.missionScore);
-		Until(() => game.hintCounter <= 0);                                   // the hint's 3 s over, the jump's message shows
 		Host.Run("frames 1");
 		Assert.Contains("JumpMessage: \"" + points + "\\nLANDED", Shown());
 		Assert.Contains("GUITexture JumpBase", Shown());
-		Host.Run("frames 160");                                                // the message clears after 3 s
+		Host.Run("frames 145");
+		Assert.NotEqual("", rider.jumpMessage);
+		Host.Run("frames 10");                                                 // the message clears after 3 s
 		Assert.Equal("", rider.jumpMessage);
 		Assert.DoesNotContain("JumpBase", Shown());
 		Assert.Empty(Engine.Errors);
@@ -182,23 +182,25 @@ public class CourseTests : TestSupport.Fresh {
 	public void PickupsSpellALetterMissionsWordAndTheHintCrateShowsTheHintWithABurstThatFollows() {
 		Ride("mission3");
 		Assert.Contains("TextMesh Pickup: \"c\"", Shown());
-		Until(() => game.hintCounter > 0);
+		Until(() => game.missionPickups == 1);
 		Assert.Equal(1000, game.missionScore);
-		Assert.Equal(0, game.missionPickups);
+		Host.Run("frames 10");
+		string screen = Shown();
+		Assert.Contains("AllInOneGUI: \"1000\\n1000\\nC----\"", screen);
+		Assert.Contains("PickupGUI: \"c\"", screen);
+		Assert.Contains("TextMesh Pickup: \"r\"", screen);
+		int score = game.missionScore, pickups = game.missionPickups;
+		Until(() => game.hintCounter > 0);                                     // the hint crate: 1000 points, no letter
+		Assert.Equal(pickups, game.missionPickups);
+		Assert.True(game.missionScore >= score + 1000);
 		Host.Run("frames 1");
 		Assert.Contains("JumpMessage: \"HINT\\nCRAZY PUNK\\nDUDE\"", Shown());
 		Explosion burst = Find<Explosion>();
 		Vector3 offset = burst.transform.position - rider.transform.position;
 		Host.Run("frames 10");
 		Assert.True((offset - (burst.transform.position - rider.transform.position)).magnitude < 1e-3f);
-		Until(() => game.missionPickups == 1);
-		Assert.Equal(2000, game.missionScore);
-		Host.Run("frames 60");
+		Host.Run("frames 100");
 		Assert.False(Find<Explosion>());                                       // gone after its 2 s
-		string screen = Shown();
-		Assert.Contains("AllInOneGUI: \"2000\\n2000\\nC----\"", screen);
-		Assert.Contains("PickupGUI: \"c\"", screen);
-		Assert.Contains("TextMesh Pickup: \"r\"", screen);
 	}
 
 	[Theory]

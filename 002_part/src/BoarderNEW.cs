@@ -226,7 +226,7 @@ public class BoarderNEW : MonoBehaviour
 			{
 				if (Input.mousePosition.y < 160f)
 				{
-					num = 2;
+					num = 3;
 				}
 				else
 				{
@@ -316,7 +316,7 @@ public class BoarderNEW : MonoBehaviour
 			{
 				flag = true;
 			}
-			else if (Input.mousePosition.y > 160f)
+			else if (Input.mousePosition.y < 160f)
 			{
 				if (Input.mousePosition.x < 240f)
 				{

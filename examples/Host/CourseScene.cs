@@ -1,6 +1,6 @@
 // The host's course: every scene without a builder of its own. One stretch of slope that repeats: the
-// rider starts at DummyStart, rides a 10-degree Track (pickups, a hint crate, trees beside it) to an
-// edge with a 25 m drop, lands on the lower Track, crosses the rail GrindRail and meets MoveTrigger,
+// rider starts at DummyStart, rides a 10-degree Track (pickups, a tree beside it) to an edge with a
+// 25 m drop, lands on the lower Track, crosses the rail GrindRail, a hint crate, and meets MoveTrigger,
 // which carries it back up by RampB - RampA. Off the side edges it falls below RampB and restarts.
 // Free-ride scenes ("freeroam", "freesanta", "graveyard", "grind", any name that is not a mission) have no
 // clock; "missionN" takes its MissionControl values from the table below.
@@ -48,7 +48,7 @@ public static class CourseScene {
 		Box("Tree2", OnTrack(8, 290, 6), 0, new Vector3(4, 12, 4), true);
 
 		GameObject explosion = Engine.CreatePrefab("Explosion", typeof(ParticleEmitter), typeof(Explosion));
-		Pickup crate = PickupAt("HintCrate", OnTrack(0, 25, 1));
+		Pickup crate = PickupAt("HintCrate", OnTrack(0, 345, 1));
 		crate.showHint = true;
 		crate.missionPickup = false;
 		crate.explosion = explosion.GetComponent<Explosion>();
