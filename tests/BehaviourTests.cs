@@ -165,6 +165,10 @@ public class BehaviourTests : TestSupport.Fresh {
 		Course();
 		BoarderNEW rider = Hovering();
 		game.missionScore = 0;
+		Set(rider, "inair", "", 39);
+		rider.jumpScore = 50;
+		Frames(1);
+		Assert.Equal(0, rider.jumpScore);                                     // a jump scores from its 40th air step
 		Set(rider, "inair", "Track", 20);                                     // a hop: no score
 		rider.jumpScore = 5;
 		Frames(1);
@@ -190,9 +194,11 @@ public class BehaviourTests : TestSupport.Fresh {
 		game.bonusStartMultiplier = 1;
 		rider.resetGrab();
 		Set(rider, "inair", "", 45);
+		rider.jumpScore = 0;
 		Host.Run("touch 100 250");
 		Frames(30);
 		Assert.Equal(1, rider.myGrabMult);
+		Assert.Equal(1 + 29 * 5, rider.jumpScore);                            // an air step scores 1, a grab step 5
 		Frames(2);
 		Assert.Equal(2, rider.myGrabMult);                                    // a new grab held over 30 steps
 		Frames(40);

@@ -16,7 +16,7 @@ public class CourseTests : TestSupport.Fresh {
 		Host.Run("load " + scene);
 		Host.Run("frames 30");
 		Host.Run("click Start");
-		while (game.menu.StartsWith("hint") || game.menu == "choosecontrols") Host.Run("click OK");
+		for (int i = 0; i < 9 && (game.menu.StartsWith("hint") || game.menu == "choosecontrols"); i++) Host.Run("click OK");
 		Until(() => game.status == 1);
 		rider = Find<Boarder>();
 	}
@@ -24,6 +24,12 @@ public class CourseTests : TestSupport.Fresh {
 	static void Until(Func<bool> done, int frames = 1500) {
 		for (int i = 0; i < frames && !done(); i++) Engine.Frame();
 		Assert.True(done());
+	}
+
+	public override void Dispose() {
+		var errors = Engine.Errors.ToArray();
+		base.Dispose();
+		Assert.Empty(errors);                                                  // no script error in any test
 	}
 
 	bool Landed() { return rider.myAction == "land" || rider.myAction == "wipeout"; }
@@ -75,7 +81,6 @@ public class CourseTests : TestSupport.Fresh {
 		Click("Menu");
 		Assert.Equal("title", Application.loadedLevelName);
 		Assert.Equal("missions1", game.menu);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -108,7 +113,6 @@ public class CourseTests : TestSupport.Fresh {
 		Host.Run("frames 10");                                                 // the message clears after 3 s
 		Assert.Equal("", rider.jumpMessage);
 		Assert.DoesNotContain("JumpBase", Shown());
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -172,6 +176,7 @@ public class CourseTests : TestSupport.Fresh {
 		Assert.Equal("land", rider.myAction);
 		Assert.False(GameObject.Find("GrindParticles").particleEmitter.emit);
 		Assert.True(game.missionScore > score);
+		Until(() => game.hintCounter <= 0);                                    // the crate after the rail shows its hint first
 		rider.transform.position = CourseScene.OnTrack(-6, 59, 0.8f);          // into Tree1
 		Host.Run("frames 2");
 		Assert.Equal("wipeout", rider.myAction);
@@ -189,10 +194,10 @@ public class CourseTests : TestSupport.Fresh {
 		Assert.Contains("AllInOneGUI: \"1000\\n1000\\nC----\"", screen);
 		Assert.Contains("PickupGUI: \"c\"", screen);
 		Assert.Contains("TextMesh Pickup: \"r\"", screen);
-		int score = game.missionScore, pickups = game.missionPickups;
-		Until(() => game.hintCounter > 0);                                     // the hint crate: 1000 points, no letter
+		int score = 0, pickups = 0;
+		Until(() => { bool hint = game.hintCounter > 0; if (!hint) { score = game.missionScore; pickups = game.missionPickups; } return hint; });
+		Assert.Equal(score + 1000, game.missionScore);                         // the hint crate: 1000 points, no letter
 		Assert.Equal(pickups, game.missionPickups);
-		Assert.True(game.missionScore >= score + 1000);
 		Host.Run("frames 1");
 		Assert.Contains("JumpMessage: \"HINT\\nCRAZY PUNK\\nDUDE\"", Shown());
 		Explosion burst = Find<Explosion>();
@@ -258,7 +263,6 @@ public class CourseTests : TestSupport.Fresh {
 		Assert.DoesNotContain("Restart", Shown());
 		Click("Finish");
 		Assert.Equal("title", Application.loadedLevelName);
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -270,7 +274,7 @@ public class CourseTests : TestSupport.Fresh {
 		Vector3 before = rider.transform.position;
 		Until(() => rider.transform.position.z < 100);
 		Assert.Equal(CourseScene.SurfaceY(rider.transform.position.z) + 0.8f, rider.transform.position.y, 1);
-		Assert.Equal(before.y + lift.y, rider.transform.position.y, 0);
+		Assert.InRange(rider.transform.position.z, before.z + lift.z, before.z + lift.z + 40);
 		Assert.True(Vector3.Distance(Camera.main.transform.position, rider.transform.position) < 10);   // carried along
 		Host.Run("frames 5");
 		Assert.Equal("Track", rider.mySurface);

@@ -226,7 +226,7 @@ public class BoarderNEW : MonoBehaviour
 			{
 				if (Input.mousePosition.y < 160f)
 				{
-					num = 3;
+					num = 2;
 				}
 				else
 				{

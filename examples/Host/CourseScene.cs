@@ -114,7 +114,7 @@ public static class CourseScene {
 	}
 
 	static void BuildHud() {
-		GameObject timer = Text("Timer", 0, 0.7f, typeof(GUIText));
+		GameObject timer = Text("Timer", 0, 0.7f);
 		Text("AllInOneGUI", 0.02f, 0.95f, typeof(AudioSource), typeof(AllInOneGUI)).GetComponent<AllInOneGUI>().timeGUI = timer.GetComponent<GUIText>();
 		Text("Clock", 0.5f, 0.95f, typeof(Clock));
 		Text("Score", 0.8f, 0.95f, typeof(Score)).GetComponent<GUIText>().text = "0";
@@ -131,7 +131,7 @@ public static class CourseScene {
 
 	/// <summary>A slope of Track from z0 to z1 (horizontal), 40 m wide and 4 m thick, its top on SurfaceY.</summary>
 	static void Track(GameObject environment, float z0, float z1) {
-		float dz = z1 - z0, top = SurfaceY(z0 + 0.01f) + Tan * 0.01f;
+		float dz = z1 - z0, top = -Tan * z0 - (z0 >= EdgeZ ? Drop : 0);
 		Vector3 start = new Vector3(0, top, z0), end = start + new Vector3(0, -Tan * dz, dz);
 		Box("Track", (start + end) * 0.5f, Slope, new Vector3(40, 4, dz / Mathf.Cos(Slope * Mathf.Deg2Rad)), false).transform.parent = environment.transform;
 	}
@@ -166,7 +166,7 @@ public static class CourseScene {
 
 	static GameObject Text(string name, float x, float y, params Type[] types) {
 		GameObject go = new GameObject(name, typeof(GUIText));
-		foreach (Type t in types) if (t != typeof(GUIText)) go.AddComponent(t);
+		foreach (Type t in types) go.AddComponent(t);
 		go.transform.position = new Vector3(x, y, 0);
 		return go;
 	}

@@ -36,6 +36,8 @@ public static class Host {
 	public static void Start(string scene = "start") {
 		Setup();
 		Engine.Reset();
+		// A scene without the game's managers starts behind "start", as it would after the menus.
+		if (scene != "start" && scene != "Main" && scene != "cube") Engine.LoadScene("start");
 		Engine.LoadScene(scene);
 	}
 

@@ -18,7 +18,7 @@ namespace UnityEngine {
 	}
 
 	public static class GUI {
-		class Click { public string label; public Vector2 point; public bool atPoint; }
+		class Click { public string label; public Vector2 point; public bool atPoint; public List<GuiItem> pressed; }
 		static readonly List<Click> pending = new List<Click>();
 
 		/// <summary>What the current frame has drawn so far, and what the last completed frame drew.</summary>
@@ -59,7 +59,8 @@ namespace UnityEngine {
 		static bool Clicked(GuiItem item) {
 			if (!enabled) return false;
 			foreach (Click c in pending) {
-				bool hit = c.atPoint ? item.screenRect.Contains(c.point) : Same(c.label, item.text) || Same(c.label, item.texture);
+				bool hit = c.atPoint ? item.screenRect.Contains(c.point) && c.pressed.Exists(p => p.text == item.text && p.texture == item.texture)
+					: Same(c.label, item.text) || Same(c.label, item.texture);
 				if (hit) { pending.Remove(c); return true; }
 			}
 			return false;
@@ -73,8 +74,12 @@ namespace UnityEngine {
 		// ---- used by the host ----
 		/// <summary>Queues a click for the next frame's first button whose text (or texture name) is label.</summary>
 		public static void ClickLabel(string label) { pending.Add(new Click { label = label }); }
-		/// <summary>Queues a click at a screen point (y from the top, as GUI uses) for the next frame's first button there.</summary>
-		public static void ClickAt(float x, float y) { pending.Add(new Click { point = new Vector2(x, y), atPoint = true }); }
+		/// <summary>Queues a click at a screen point (y from the top, as GUI uses) for the next frame's first button there
+		/// that was already there when the point was pressed.</summary>
+		public static void ClickAt(float x, float y) {
+			Vector2 point = new Vector2(x, y);
+			pending.Add(new Click { point = point, atPoint = true, pressed = lastFrame.FindAll(i => i.kind == "Button" && i.screenRect.Contains(point)) });
+		}
 		public static int pendingClicks { get { return pending.Count; } }
 
 		// ---- called by the Engine ----
