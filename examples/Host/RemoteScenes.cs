@@ -7,9 +7,9 @@ using UnityEngine;
 public static class RemoteScenes {
 	public static void Register() {
 		Engine.RegisterScene("Main", () => {
-			Manager(typeof(GameControl));
-			Manager(typeof(RemoteControl), typeof(NetworkView));
-			Manager(typeof(NetworkConnection));
+			StartScenes.Manager(typeof(GameControl));
+			StartScenes.Manager(typeof(RemoteControl), typeof(NetworkView));
+			StartScenes.Connection();
 		});
 		Engine.RegisterScene("Remote", () => {
 			// Textures: 0-3 the four quadrants or directions, 4 the idle pad; the button shows 0 (pause) while the game plays, else 1 (action).
@@ -27,12 +27,6 @@ public static class RemoteScenes {
 			new GameObject("GetInput", typeof(GetInput)).GetComponent<GetInput>().grabGUI = pad.GetComponent<GUITexture>();
 			new GameObject("Cube", typeof(Renderer), typeof(CubeControl));
 		});
-	}
-
-	static GameObject Manager(params Type[] components) {
-		GameObject manager = new GameObject(components[0].Name, components);
-		manager.AddComponent<AudioSource>();
-		return manager;
 	}
 
 	/// <summary>A screen pad: a GUITexture at the screen's lower left corner, placed by its pixel inset.</summary>

@@ -9,7 +9,7 @@ public static class StartScenes {
 			Manager(typeof(MenuControl));
 			Manager(typeof(FadeInOut));
 			Manager(typeof(RemoteControl), typeof(NetworkView));
-			Manager(typeof(NetworkConnection));
+			Connection();
 		});
 		Engine.RegisterScene("title", () => {
 			GameObject boarder = new GameObject("CrazyBoarder", typeof(Animation));
@@ -30,7 +30,12 @@ public static class StartScenes {
 		});
 	}
 
-	static GameObject Manager(params Type[] components) {
+	/// <summary>The remote's connection: it announces the game to this machine until the user points it elsewhere.</summary>
+	internal static void Connection() {
+		Manager(typeof(NetworkConnection)).GetComponent<NetworkConnection>().ip_broadcast = "127.0.0.1";
+	}
+
+	internal static GameObject Manager(params Type[] components) {
 		GameObject manager = new GameObject(components[0].Name, components);
 		manager.AddComponent<AudioSource>();
 		return manager;
