@@ -54,8 +54,8 @@ public class BehaviourTests : TestSupport.Fresh {
 	}
 
 	public override void Dispose() {
-		Assert.Empty(Engine.Errors);
-		base.Dispose();
+		try { Assert.Empty(Engine.Errors); }
+		finally { base.Dispose(); }
 	}
 
 	[Fact]
@@ -228,10 +228,10 @@ public class BehaviourTests : TestSupport.Fresh {
 		Host.Run("keyup up");
 		Host.Run("touch 0 0");                                                // a click unlocks (Fire1)
 		Frames(1);
-		Host.Run("touch 50 0");                                               // mouse x +50: 5 × 180° × 0.02 s
+		Host.Run("touch 50 20");                                              // mouse +50, +20: turns 18° right, 7.2° up
 		Frames(1);
 		Host.Run("untouch");
-		Assert.Equal(18, fly.eulerAngles.y, 2);
+		Near(new Vector3(-7.2f, 18, 0), new Vector3(Mathf.DeltaAngle(0, fly.eulerAngles.x), fly.eulerAngles.y, fly.eulerAngles.z));
 		Assert.Contains("Press spacebar to lock view", Host.Run("show"));
 		Vector3 start = fly.position;
 		Host.Run("key up");
@@ -316,15 +316,15 @@ public class BehaviourTests : TestSupport.Fresh {
 		Host.Run("spawn Anim Renderer AnimatedTexture");
 		GameObject anim = GameObject.Find("Anim");
 		anim.GetComponent<AnimatedTexture>().alwaysFaceCamera = true;
-		anim.transform.position = Camera.main.transform.position + new Vector3(0, 0, -10);
+		anim.transform.position = Camera.main.transform.position + new Vector3(10, 0, 0);
 		for (int n = 0; n < 3; n++) {
-			Frames(1 + n);
+			Frames(5);
 			int index = (int)(Time.time * 24f) % 12;
 			Material material = anim.renderer.material;
 			Near(new Vector2(index % 4 * 0.25f, 1 - 1 / 3f - index / 4 / 3f), material.GetTextureOffset("_MainTex"), 1e-4f);
 			Near(new Vector2(0.25f, 1 / 3f), material.GetTextureScale("_MainTex"), 1e-4f);
 		}
-		Assert.Equal(0, anim.transform.eulerAngles.y, 1);
+		Assert.Equal(270, anim.transform.eulerAngles.y, 1);
 	}
 
 	static void Near(Vector2 expected, Vector2 actual, float tolerance) {
@@ -393,17 +393,18 @@ public class BehaviourTests : TestSupport.Fresh {
 		Host.Run("spawn Tris Triangles");
 		Frames(1);
 		Triangles.Cleanup();
-		Mesh[] meshes = Triangles.GetMeshes(200, 200);
+		Mesh[] meshes = Triangles.GetMeshes(250, 160);
 		Assert.Equal(new[] { 21666 * 3, 18334 * 3 }, meshes.Select(m => m.vertexCount));
 		Assert.Equal(40000, Triangles.currentTris);
 		Mesh last = meshes[1];
-		int pixel = 205;                                                      // pixel 21666 + 205: column 71, row 109
+		int pixel = 205;                                                      // pixel 21666 + 205: column 121, row 87
 		Vector3[] verts = last.vertices;
-		Vector2 uv2 = new Vector2(71 / 200f, 109 / 200f);
+		Vector2 uv2 = new Vector2(121 / 250f, 87 / 160f);
 		Near(new Vector3(uv2.x * 2 - 1, uv2.y * 2 - 1, 1), verts[pixel * 3]);
 		Assert.Equal(verts[pixel * 3], verts[pixel * 3 + 2]);
 		Near(uv2, last.uv2[pixel * 3 + 1], 1e-6f);
 		Assert.Equal(new[] { 0, 1, 2 }, last.triangles.Take(3));
+		Assert.Equal(new[] { Vector2.zero, Vector2.right, Vector2.up }, last.uv.Take(3));
 		Assert.Equal(HideFlags.DontSave, last.hideFlags);
 	}
 
@@ -417,9 +418,10 @@ public class BehaviourTests : TestSupport.Fresh {
 		Assert.NotSame(first, second);
 		Mesh[] third = Triangles.GetMeshes(10, 11);
 		Assert.NotSame(second, third);
-		Assert.Equal(110 * 3, third[0].vertexCount);
+		Mesh mesh = third[0];
+		Assert.Equal(110 * 3, mesh.vertexCount);
 		Triangles.Cleanup();
 		Assert.Null(Triangles.meshes);
-		Assert.False(third[0]);
+		Assert.False(mesh);
 	}
 }

@@ -87,7 +87,7 @@ public class ClickFly : MonoBehaviour
 		float axis2 = Input.GetAxis("Mouse Y");
 		diffX = (int)(axis - (float)lastX);
 		diffY = (int)(axis2 - (float)lastY);
-		((Component)this).transform.Rotate(0f, axis2 * (float)angleMultiplier * Time.deltaTime, 0f);
+		((Component)this).transform.Rotate(0f, axis * (float)angleMultiplier * Time.deltaTime, 0f);
 		((Component)this).transform.Rotate((0f - axis2) * (float)angleMultiplier * Time.deltaTime, 0f, 0f);
 		// Roll is zeroed every frame so that repeated yaw and pitch rotations cannot tilt the
 		// horizon.
