@@ -77,6 +77,8 @@ namespace UnityEngine {
 	public static class Physics {
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int DefaultRaycastLayers = ~(1 << 2);
+		// Boxes this close count as touching, as in the engine, so a contact holds while a body slides.
+		const float ContactOffset = 0.01f;
 		static readonly HashSet<(Rigidbody, Collider)> contacts = new HashSet<(Rigidbody, Collider)>();
 		static readonly HashSet<(Rigidbody, Collider)> triggers = new HashSet<(Rigidbody, Collider)>();
 
@@ -178,7 +180,7 @@ namespace UnityEngine {
 			float least = float.PositiveInfinity;
 			foreach (Vector3 axis in axes.Concat(bAxes)) {
 				float reach = Extent(axes, half, axis) + Extent(bAxes, bHalf, axis);
-				if (Mathf.Abs(Vector3.Dot(bc - c, axis)) > reach + 1e-4f) return false;
+				if (Mathf.Abs(Vector3.Dot(bc - c, axis)) > reach + ContactOffset) return false;
 			}
 			for (int i = 0; i < 3; i++) {
 				float offset = Vector3.Dot(bc - c, axes[i]), reach = half[i] + Extent(bAxes, bHalf, axes[i]);
