@@ -19,6 +19,8 @@ public static class Host {
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null) {
 			string output = Run(line);
 			if (output.Length > 0) Console.WriteLine(output);
+			foreach (string url in Application.openedUrls) Console.WriteLine("opened " + url);
+			Application.openedUrls.Clear();
 		}
 		Application.Quit();
 		Network.Reset();

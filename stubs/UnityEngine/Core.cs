@@ -9,7 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine {
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute {
@@ -52,7 +51,6 @@ namespace UnityEngine {
 			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
 			if (go) go.transform.root.gameObject.keep = true;
 		}
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type type) {
@@ -68,7 +66,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") {}
 		public GameObject(string name, params Type[] types) {
 			this.name = name;
 			prefab = Engine.makingPrefab;
@@ -79,7 +76,6 @@ namespace UnityEngine {
 			foreach (Type t in types) AddComponent(t);
 		}
 
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy {
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
@@ -100,18 +96,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c && c.GetType().Name == type); }
 		public Component[] GetComponents(Type type) { return components.Where(c => c && type.IsInstanceOfType(c)).ToArray(); }
-		public Component GetComponentInChildren(Type type) {
-			Component own = GetComponent(type);
-			if (own) return own;
-			foreach (Transform child in transform.children) {
-				Component found = child.gameObject.GetComponentInChildren(type);
-				if (found) return found;
-			}
-			return null;
-		}
-		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
 		public static GameObject Find(string name) {
 			if (name.Contains("/")) {
@@ -129,9 +114,7 @@ namespace UnityEngine {
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
@@ -142,30 +125,18 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go == null ? null : go.transform; } }
 		public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		internal virtual void OnAdded() {}
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
-		public void SendMessage(string method) { Engine.Send(go, method); }
-		public void SendMessage(string method, object value) { Engine.Send(go, method, value); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { Engine.Send(go, method, value); }
 
 		public AudioSource audio { get { return go.audio; } }
 		public GUIText guiText { get { return go.guiText; } }
 		public GUITexture guiTexture { get { return go.guiTexture; } }
 		public Renderer renderer { get { return go.renderer; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Collider collider { get { return go.collider; } }
 		public Animation animation { get { return go.animation; } }
-		public Camera camera { get { return go.camera; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
 		public NetworkView networkView { get { return go.networkView; } }
 	}
 
@@ -197,9 +168,6 @@ namespace UnityEngine {
 		public void InvokeRepeating(string method, float time, float repeatRate) {
 			Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, due = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
-		public void CancelInvoke(string method) { Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == method); }
-		public bool IsInvoking(string method) { return Engine.invokes.Any(i => i.owner == (object)this && i.method == method); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			Coroutine co = new Coroutine(this, routine);
@@ -207,32 +175,24 @@ namespace UnityEngine {
 			if (!co.done) Engine.coroutines.Add(co);
 			return co;
 		}
-		public Coroutine StartCoroutine(string method) { return Engine.Call(this, method) as Coroutine; }
-		public void StopAllCoroutines() { foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == (object)this)) co.done = true; }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public static class Time {
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get; internal set; }
-		public static float fixedTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - Engine.levelLoadTime; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float timeScale = 1;
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Application {
-		public static readonly List<string> openedUrls = new List<string>();
 		public static bool quitRequested;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; }
-		public static bool isPlaying { get { return true; } }
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
 		public static void LoadLevel(int index) { Engine.pendingLevel = Engine.sceneNames[index]; }
+		/// <summary>Pages the game asked to open, for the host to report.</summary>
+		public static readonly List<string> openedUrls = new List<string>();
 		public static void OpenURL(string url) { openedUrls.Add(url); }
 		public static void Quit() {
 			if (quitRequested) return;
@@ -243,12 +203,9 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static bool echo = true;
-		public static readonly List<string> messages = new List<string>();
 		public static void Log(object message) {
-			messages.Add("" + message);
 			if (echo) Console.Error.WriteLine("" + message);
 		}
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
@@ -269,7 +226,6 @@ namespace UnityEngine {
 		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 		internal static string pendingLevel;
 		internal static bool makingPrefab;
-		internal static float levelLoadTime;
 		static float fixedLag;
 
 		/// <summary>Script errors caught the way the engine's console does: logged, the frame goes on.</summary>
@@ -287,14 +243,12 @@ namespace UnityEngine {
 			Errors.Clear();
 			pendingLevel = null;
 			fixedLag = 0;
-			Time.time = Time.fixedTime = Time.realtimeSinceStartup = Time.deltaTime = levelLoadTime = 0;
+			Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0;
 			Time.timeScale = 1;
-			Time.frameCount = 0;
 			Application.loadedLevelName = "";
 			Application.loadedLevel = 0;
 			Application.quitRequested = false;
 			Application.openedUrls.Clear();
-			Debug.messages.Clear();
 			Input.Reset();
 			GUI.Reset();
 			StandIns.Reset();
@@ -308,8 +262,6 @@ namespace UnityEngine {
 			scenes[name] = build;
 		}
 
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
-
 		/// <summary>Loads a scene at once: every object not kept is destroyed, then the scene is built.</summary>
 		public static void LoadScene(string name) {
 			if (!scenes.ContainsKey(name) && DefaultScene == null) throw new ArgumentException("no scene named " + name);
@@ -320,7 +272,6 @@ namespace UnityEngine {
 			finally { Loading = false; }
 			Application.loadedLevelName = name;
 			Application.loadedLevel = sceneNames.IndexOf(name);
-			levelLoadTime = Time.time;
 			AwakeAll();
 			Broadcast("OnLevelWasLoaded", Application.loadedLevel);
 		}
@@ -362,7 +313,6 @@ namespace UnityEngine {
 			fixedLag += Time.fixedDeltaTime * Time.timeScale;
 			while (fixedLag >= Time.fixedDeltaTime - 1e-5f) {
 				fixedLag -= Time.fixedDeltaTime;
-				Time.fixedTime += Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Run("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
@@ -388,7 +338,6 @@ namespace UnityEngine {
 				DestroyNow(o);
 			}
 			objects.RemoveAll(g => !g);
-			Time.frameCount++;
 			if (pendingLevel != null) {
 				string level = pendingLevel;
 				pendingLevel = null;

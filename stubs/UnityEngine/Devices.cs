@@ -30,23 +30,20 @@ public static class HeadTrackingReceiver {
 	public static void Reset() { lastEvent = null; }
 }
 
-/// <summary>Stands in for the Wi-Fi remote plug-in: network "off", the icon's visibility kept.</summary>
+/// <summary>Stands in for the Wi-Fi remote plug-in: network "off", no icon.</summary>
 public static class WifiRemote {
 	public static string networkStatus = "off";
-	public static bool iconShown;
-	public static void ShowIcon(bool show) { iconShown = show; }
-	public static void Reset() { networkStatus = "off"; iconShown = false; }
+	public static void ShowIcon(bool show) {}
+	public static void Reset() { networkStatus = "off"; }
 }
 
 /// <summary>Stands in for the in-app store: ready, and it answers unpaid (only a test may set paid).</summary>
 public static class InAppStore {
 	public static string status = "ready";
 	public static bool paid;
-	/// <summary>The product ids asked for, in order.</summary>
-	public static readonly System.Collections.Generic.List<string> requests = new System.Collections.Generic.List<string>();
-	public static bool Buy(string id) { requests.Add(id); return paid; }
+	public static bool Buy(string id) { return paid; }
 	public static string GetPrice(string id) { return "$0.99"; }
-	public static void Reset() { status = "ready"; paid = false; requests.Clear(); }
+	public static void Reset() { status = "ready"; paid = false; }
 }
 
 namespace UnityEngine {
@@ -54,7 +51,6 @@ namespace UnityEngine {
 	public static class Social {
 		public class LocalUser {
 			public bool authenticated { get { return false; } }
-			public string userName { get { return ""; } }
 			public void Authenticate(System.Action<bool> callback) { if (callback != null) callback(false); }
 		}
 		public static readonly LocalUser localUser = new LocalUser();

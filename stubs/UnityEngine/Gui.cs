@@ -9,12 +9,9 @@ using System.Text.RegularExpressions;
 namespace UnityEngine {
 	/// <summary>One GUI call of a frame: kind "Button", "Label" or "Texture".</summary>
 	public class GuiItem {
-		public string kind, text, texture, style;
-		public Rect rect, screenRect;
+		public string kind, text, texture;
+		public Rect screenRect;
 		public Color color;
-		public override string ToString() {
-			return kind + " " + (text != null ? "\"" + text + "\"" : "") + (texture != null ? "[" + texture + "]" : "") + " " + screenRect;
-		}
 	}
 
 	public static class GUI {
@@ -24,33 +21,28 @@ namespace UnityEngine {
 		/// <summary>What the current frame has drawn so far, and what the last completed frame drew.</summary>
 		public static List<GuiItem> drawn = new List<GuiItem>();
 		public static List<GuiItem> lastFrame = new List<GuiItem>();
-		/// <summary>Clicks of the last frame that found no button (label, or "x,y").</summary>
-		public static readonly List<string> missedClicks = new List<string>();
 
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static Color color { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static int depth { get; set; }
 		public static bool enabled { get; set; } = true;
 
-		public static bool Button(Rect position, string text) { return Button(position, text, GUIStyle.button); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(Record("Button", position, text, null, style)); }
-		public static bool Button(Rect position, Texture image) { return Button(position, image, GUIStyle.button); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Clicked(Record("Button", position, null, image, style)); }
+		public static bool Button(Rect position, string text) { return Clicked(Record("Button", position, text, null)); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(Record("Button", position, text, null)); }
+		public static bool Button(Rect position, Texture image) { return Clicked(Record("Button", position, null, image)); }
+		public static bool Button(Rect position, Texture image, GUIStyle style) { return Clicked(Record("Button", position, null, image)); }
 
-		public static void Label(Rect position, string text) { Label(position, text, GUIStyle.label); }
-		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null, style); }
-		public static void Label(Rect position, Texture image) { Label(position, image, GUIStyle.label); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, null, image, style); }
+		public static void Label(Rect position, string text) { Record("Label", position, text, null); }
+		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, null); }
+		public static void Label(Rect position, Texture image) { Record("Label", position, null, image); }
 
-		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, null, image, null); }
+		public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, null, image); }
 
-		static GuiItem Record(string kind, Rect r, string text, Texture image, GUIStyle style) {
+		static GuiItem Record(string kind, Rect r, string text, Texture image) {
 			Vector3 a = matrix.MultiplyPoint(new Vector3(r.xMin, r.yMin, 0f)), b = matrix.MultiplyPoint(new Vector3(r.xMax, r.yMax, 0f));
 			var item = new GuiItem {
-				kind = kind, text = text, texture = image ? image.name : null, style = style == null ? null : style.name,
-				rect = r, screenRect = Rect.MinMaxRect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Max(a.x, b.x), Math.Max(a.y, b.y)), color = color
+				kind = kind, text = text, texture = image ? image.name : null,
+				screenRect = Rect.MinMaxRect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Max(a.x, b.x), Math.Max(a.y, b.y)), color = color
 			};
 			drawn.Add(item);
 			return item;
@@ -80,17 +72,16 @@ namespace UnityEngine {
 			Vector2 point = new Vector2(x, y);
 			pending.Add(new Click { point = point, atPoint = true, pressed = lastFrame.FindAll(i => i.kind == "Button" && i.screenRect.Contains(point)) });
 		}
-		public static int pendingClicks { get { return pending.Count; } }
 
 		// ---- called by the Engine ----
 		public static void BeginFrame() {
 			drawn = new List<GuiItem>();
 			BeginOnGUI();
 		}
-		/// <summary>Resets matrix, colors and enabled, as the engine does before each OnGUI call.</summary>
+		/// <summary>Resets matrix, color and enabled, as the engine does before each OnGUI call.</summary>
 		public static void BeginOnGUI() {
 			matrix = Matrix4x4.identity;
-			color = backgroundColor = contentColor = Color.white;
+			color = Color.white;
 			enabled = true;
 		}
 		/// <summary>Keeps the frame's drawing in lastFrame; clicks no button took are dropped once a frame has drawn GUI.</summary>
@@ -98,13 +89,10 @@ namespace UnityEngine {
 			lastFrame = drawn;
 			drawn = new List<GuiItem>();
 			if (lastFrame.Count == 0) return;
-			missedClicks.Clear();
-			foreach (Click c in pending) missedClicks.Add(c.atPoint ? c.point.x + "," + c.point.y : c.label);
 			pending.Clear();
 		}
 		public static void Reset() {
 			pending.Clear();
-			missedClicks.Clear();
 			drawn = new List<GuiItem>();
 			lastFrame = new List<GuiItem>();
 			BeginOnGUI();
@@ -113,31 +101,14 @@ namespace UnityEngine {
 	}
 
 	public class GUIStyleState {
-		public Color textColor = Color.black;
 		public Texture2D background;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	[Serializable]
 	public class GUIStyle {
-		public string name = "";
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
-		public Font font;
-		public int fontSize;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public GUIStyle() {}
-		public GUIStyle(GUIStyle other) {
-			name = other.name; font = other.font; fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap;
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-			hover = new GUIStyleState { textColor = other.hover.textColor, background = other.hover.background };
-			active = new GUIStyleState { textColor = other.active.textColor, background = other.active.background };
-		}
+		public GUIStyleState normal = new GUIStyleState();
 		/// <summary>A style by name from the skin ("label", "button", "box", …).</summary>
-		public static implicit operator GUIStyle(string name) { return new GUIStyle { name = name }; }
-		internal static GUIStyle button { get { return new GUIStyle { name = "button" }; } }
-		internal static GUIStyle label { get { return new GUIStyle { name = "label" }; } }
+		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
 	}
 
 	/// <summary>A screen-space element placed by its transform position (0..1 of the screen) plus pixel offsets.</summary>
@@ -153,7 +124,6 @@ namespace UnityEngine {
 		public string text { get; set; } = "";
 		public Vector2 pixelOffset { get; set; }
 		public Font font { get; set; }
-		public Material material { get; set; }
 	}
 
 	public class GUITexture : GUIElement {
@@ -168,7 +138,5 @@ namespace UnityEngine {
 
 	public class TextMesh : Component {
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
-		public Font font { get; set; }
 	}
 }

@@ -1,7 +1,7 @@
 // Part of the engine stand-in: stands in for the engine's input (Input: accelerometer, touches, mouse,
 // keys, buttons, axes, device orientation; AndroidInput's secondary touch pad) and the Screen.
 // The host sets the state with the Set*/Touch/Untouch/Tap/KeyDown/KeyUp/Press methods between frames;
-// Engine calls Input.EndFrame() after each frame (phases advance, Down/Up edges clear) and Input.Reset().
+// Engine calls Input.EndFrame() after each frame (phases advance, Down edges clear) and Input.Reset().
 using System;
 using System.Collections.Generic;
 
@@ -17,11 +17,8 @@ namespace UnityEngine {
 	}
 
 	public struct Touch {
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -31,37 +28,28 @@ namespace UnityEngine {
 		static bool touching, endNext;
 		static Touch touch;
 		static Vector3 mouse, mouseAtFrameStart;
-		static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>(), releaseNext = new HashSet<string>();
+		static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), releaseNext = new HashSet<string>();
 
 		static Input() { Reset(); }
 
 		// ---- read by the scripts ----
 		public static Vector3 acceleration { get { return accel; } }
 		public static DeviceOrientation deviceOrientation { get { return orientation; } }
-		public static int touchCount { get { return touching ? 1 : 0; } }
 		public static Touch[] touches { get { return touching ? new[] { touch } : new Touch[0]; } }
-		public static Touch GetTouch(int index) {
-			if (!touching || index != 0) throw new ArgumentOutOfRangeException(nameof(index));
-			return touch;
-		}
 		public static Vector3 mousePosition { get { return mouse; } }
 
 		/// <summary>Mouse button 0 is held by the touch, as on a phone; there are no other buttons.</summary>
 		public static bool GetMouseButton(int button) { return button == 0 && touching && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && touching && touch.phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && touching && touch.phase == TouchPhase.Ended; }
 
 		public static bool GetKey(string name) { return held.Contains(KeyName(name)); }
 		public static bool GetKeyDown(string name) { return down.Contains(KeyName(name)); }
-		public static bool GetKeyUp(string name) { return up.Contains(KeyName(name)); }
 		public static bool GetKey(KeyCode key) { return held.Contains(KeyName(key)); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(KeyName(key)); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(KeyName(key)); }
 
 		/// <summary>The engine's default virtual buttons: Fire1 = mouse 0 or left ctrl, Fire2 = mouse 1 or left alt, Jump = space.</summary>
 		public static bool GetButton(string name) { return Button(name, GetMouseButton, GetKey); }
 		public static bool GetButtonDown(string name) { return Button(name, GetMouseButtonDown, GetKeyDown); }
-		public static bool GetButtonUp(string name) { return Button(name, GetMouseButtonUp, GetKeyUp); }
 		static bool Button(string name, Func<int, bool> mouseButton, Func<string, bool> key) {
 			switch (name) {
 				case "Fire1": return mouseButton(0) || key("left ctrl");
@@ -81,11 +69,9 @@ namespace UnityEngine {
 				default: throw new ArgumentException("Input Axis " + name + " is not setup.");
 			}
 		}
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 
 		// ---- set by the host (screen coordinates from the bottom left, as Input uses) ----
 		public static void SetAcceleration(Vector3 value) { accel = value; }
-		public static void SetOrientation(DeviceOrientation value) { orientation = value; }
 
 		/// <summary>Begins the single touch (phase Began), or moves it (phase Moved, deltaPosition = the move).</summary>
 		public static void Touch(float x, float y) {
@@ -93,10 +79,9 @@ namespace UnityEngine {
 			if (!touching || touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 				touching = true;
 				endNext = false;
-				touch = new Touch { fingerId = 0, position = p, deltaPosition = Vector2.zero, tapCount = 1, phase = TouchPhase.Began };
+				touch = new Touch { position = p, deltaPosition = Vector2.zero, phase = TouchPhase.Began };
 			} else if (p != touch.position) {
 				touch.deltaPosition = touch.deltaPosition + (p - touch.position);
-				touch.deltaTime = Time.deltaTime;
 				touch.position = p;
 				if (touch.phase != TouchPhase.Began) touch.phase = TouchPhase.Moved;
 			}
@@ -114,16 +99,15 @@ namespace UnityEngine {
 
 		/// <summary>Holds a key (by name, "escape", "space", "left", "a", …, or KeyCode name): GetKeyDown for the next frame only.</summary>
 		public static void KeyDown(string name) { name = KeyName(name); if (held.Add(name)) down.Add(name); releaseNext.Remove(name); }
-		public static void KeyUp(string name) { name = KeyName(name); if (held.Remove(name)) up.Add(name); releaseNext.Remove(name); }
-		/// <summary>Key down for one frame, released (GetKeyUp) the next.</summary>
+		public static void KeyUp(string name) { name = KeyName(name); held.Remove(name); releaseNext.Remove(name); }
+		/// <summary>Key down for one frame, released the next.</summary>
 		public static void Press(string name) { KeyDown(name); releaseNext.Add(KeyName(name)); }
 
 		// ---- called by the Engine ----
 		public static void EndFrame() {
 			mouseAtFrameStart = mouse;
 			down.Clear();
-			up.Clear();
-			foreach (string k in releaseNext) if (held.Remove(k)) up.Add(k);
+			foreach (string k in releaseNext) held.Remove(k);
 			releaseNext.Clear();
 			if (!touching) return;
 			touch.deltaPosition = Vector2.zero;
@@ -140,7 +124,7 @@ namespace UnityEngine {
 			touching = endNext = false;
 			touch = default(Touch);
 			mouse = mouseAtFrameStart = Vector3.zero;
-			held.Clear(); down.Clear(); up.Clear(); releaseNext.Clear();
+			held.Clear(); down.Clear(); releaseNext.Clear();
 		}
 
 		static readonly Dictionary<KeyCode, string> names = new Dictionary<KeyCode, string> {

@@ -8,15 +8,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-	public class Texture : Object {
-		public virtual int width { get; set; } = 64;
-		public virtual int height { get; set; } = 64;
-	}
+	public class Texture : Object {}
 
-	public class Texture2D : Texture {
-		public Texture2D() {}
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
+	public class Texture2D : Texture {}
 
 	public class Font : Object {}
 
@@ -28,13 +22,6 @@ namespace UnityEngine {
 	public static class Resources {
 		/// <summary>A blank texture named after the asset.</summary>
 		public static Object Load(string path) { return new Texture2D { name = path }; }
-		public static Object Load(string path, Type type) {
-			if (type == null || type.IsAssignableFrom(typeof(Texture2D))) return Load(path);
-			if (type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type.GetConstructor(Type.EmptyTypes) == null) return null;
-			var asset = (Object)Activator.CreateInstance(type);
-			asset.name = path;
-			return asset;
-		}
 	}
 
 	// ---- sound ----
@@ -44,24 +31,19 @@ namespace UnityEngine {
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		/// <summary>Seconds into the clip; a clip that does not loop stops at its end (length / pitch).</summary>
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
-		/// <summary>The last clip played by Play or PlayOneShot.</summary>
-		public AudioClip lastPlayed { get; private set; }
 		bool paused;
 		public void Play() {
 			if (!clip) return;
 			if (!paused) time = 0f;
 			paused = false;
 			isPlaying = true;
-			lastPlayed = clip;
 		}
 		public void Stop() { isPlaying = paused = false; time = 0f; }
-		public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip) lastPlayed = clip; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) {}
 		internal void Step(float dt) {
 			if (!isPlaying) return;
 			time += dt * Math.Abs(pitch);
@@ -72,19 +54,13 @@ namespace UnityEngine {
 
 	public static class AudioListener {
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-		public static void Reset() { volume = 1f; pause = false; }
+		public static void Reset() { volume = 1f; }
 	}
 
 	// ---- animation ----
 
 	/// <summary>Default takes the Animation's wrap mode; a placeholder clip left at Default loops.</summary>
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
-	public class AnimationClip : Object {
-		public float length { get; set; } = 1f;
-		public WrapMode wrapMode { get; set; }
-	}
 
 	public class AnimationState {
 		public string name { get; set; }
@@ -95,7 +71,6 @@ namespace UnityEngine {
 		public float length { get; set; } = 1f;
 		public bool enabled { get; set; }
 		public float weight { get; set; }
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 		internal float fadeTo, fadeRate;
 		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 		internal void Stop() { enabled = false; time = 0f; weight = 0f; fadeRate = 0f; }
@@ -103,10 +78,7 @@ namespace UnityEngine {
 
 	public class Animation : Behaviour {
 		List<AnimationState> states = new List<AnimationState>();
-		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
-		/// <summary>The name of the last state played or cross-faded to.</summary>
-		public string lastPlayed { get; private set; }
 
 		/// <summary>The state of that name, made on demand with a placeholder clip of 1 s.</summary>
 		public AnimationState this[string name] {
@@ -116,10 +88,8 @@ namespace UnityEngine {
 				return s;
 			}
 		}
-		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s != null && s.enabled; }
 
-		public bool Play() { return clip ? Play(clip.name) : false; }
 		/// <summary>Plays the state at full weight and stops the other states of its layer.</summary>
 		public bool Play(string name) {
 			AnimationState s = this[name];
@@ -127,10 +97,8 @@ namespace UnityEngine {
 			s.enabled = true;
 			s.weight = 1f;
 			s.fadeRate = 0f;
-			lastPlayed = name;
 			return true;
 		}
-		public void CrossFade(string name) { CrossFade(name, 0.3f); }
 		/// <summary>Fades the state in and the other states of its layer out over fadeLength seconds.</summary>
 		public void CrossFade(string name, float fadeLength) {
 			if (fadeLength <= 0f) { Play(name); return; }
@@ -139,11 +107,8 @@ namespace UnityEngine {
 			s.enabled = true;
 			s.fadeTo = 1f;
 			s.fadeRate = 1f / fadeLength;
-			lastPlayed = name;
 		}
 		public void Stop() { foreach (AnimationState s in states) s.Stop(); }
-		public void Stop(string name) { this[name].Stop(); }
-		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
 		public void Rewind(string name) { this[name].time = 0f; }
 
 		internal override void OnAdded() { states = states.Select(s => s.Copy()).ToList(); }
@@ -178,7 +143,6 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 		public float emissionRate { get; set; } = 10f;
-		public bool enableEmission { get; set; } = true;
 	}
 
 	// ---- rendering ----
@@ -197,8 +161,6 @@ namespace UnityEngine {
 		public void SetTextureScale(string property, Vector2 scale) { scales[property] = scale; }
 		public Vector2 GetTextureOffset(string property) { Vector2 v; return offsets.TryGetValue(property, out v) ? v : Vector2.zero; }
 		public Vector2 GetTextureScale(string property) { Vector2 v; return scales.TryGetValue(property, out v) ? v : Vector2.one; }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 	}
 
 	public class Renderer : Component {
@@ -220,28 +182,17 @@ namespace UnityEngine {
 	}
 
 	public class Mesh : Object {
-		Vector3[] verts = new Vector3[0], norms = new Vector3[0];
+		Vector3[] verts = new Vector3[0];
 		Vector2[] uvs = new Vector2[0], uv2s = new Vector2[0];
 		Color[] cols = new Color[0];
 		int[] tris = new int[0];
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
 		public Vector2[] uv2 { get { return (Vector2[])uv2s.Clone(); } set { uv2s = (Vector2[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
 		public int vertexCount { get { return verts.Length; } }
-		public void Clear() { verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; uv2s = new Vector2[0]; cols = new Color[0]; tris = new int[0]; }
-		/// <summary>Vertex normals from the triangles (area-weighted face normals, normalized).</summary>
-		public void RecalculateNormals() {
-			norms = new Vector3[verts.Length];
-			for (int i = 0; i + 2 < tris.Length; i += 3) {
-				Vector3 n = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-				for (int k = 0; k < 3; k++) norms[tris[i + k]] += n;
-			}
-			for (int i = 0; i < norms.Length; i++) norms[i] = norms[i].normalized;
-		}
-		public void RecalculateBounds() {}
+		public void Clear() { verts = new Vector3[0]; uvs = new Vector2[0]; uv2s = new Vector2[0]; cols = new Color[0]; tris = new int[0]; }
 	}
 
 	public class MeshFilter : Component {
@@ -252,7 +203,7 @@ namespace UnityEngine {
 			get {
 				if (instance == null) {
 					instance = new Mesh { name = sharedMesh ? sharedMesh.name + " Instance" : "" };
-					if (sharedMesh) { instance.vertices = sharedMesh.vertices; instance.normals = sharedMesh.normals; instance.uv = sharedMesh.uv; instance.uv2 = sharedMesh.uv2; instance.colors = sharedMesh.colors; instance.triangles = sharedMesh.triangles; }
+					if (sharedMesh) { instance.vertices = sharedMesh.vertices; instance.uv = sharedMesh.uv; instance.uv2 = sharedMesh.uv2; instance.colors = sharedMesh.colors; instance.triangles = sharedMesh.triangles; }
 					sharedMesh = instance;
 				}
 				return instance;
@@ -264,9 +215,7 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		float[] cull = new float[32];
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
 		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		/// <summary>Per-layer cull distances (32; 0 = the far plane); read and written as copies.</summary>
 		public float[] layerCullDistances {
@@ -294,8 +243,6 @@ namespace UnityEngine {
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-		public static void IncreaseLevel() { SetQualityLevel(level + 1); }
-		public static void DecreaseLevel() { SetQualityLevel(level - 1); }
 		public static void Reset() { level = 3; }
 	}
 }

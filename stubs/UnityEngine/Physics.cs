@@ -8,12 +8,7 @@ using System.Linq;
 namespace UnityEngine {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-	public struct LayerMask {
-		int mask;
-		public int value { get { return mask; } set { mask = value; } }
-		public static implicit operator int(LayerMask m) { return m.mask; }
-		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
-	}
+	public struct LayerMask {}
 
 	public class Rigidbody : Component {
 		public Vector3 velocity;
@@ -24,7 +19,6 @@ namespace UnityEngine {
 		public Vector3 centerOfMass;
 		internal Vector3 acceleration, velocityChange;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) {
 			switch (mode) {
 				case ForceMode.Force: acceleration += force / mass; break;
@@ -63,15 +57,11 @@ namespace UnityEngine {
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider ? collider.GetComponent<Rigidbody>() : null; } }
 	}
 
 	public class Collision {
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public Collider collider;
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.GetComponent<Rigidbody>(); } }
-		public Vector3 relativeVelocity;
 	}
 
 	public static class Physics {
@@ -145,7 +135,6 @@ namespace UnityEngine {
 						else if (!touching) triggers.Remove(pair);
 						continue;
 					}
-					Vector3 hitVelocity = body.velocity;
 					if (touching && !body.isKinematic) {
 						body.transform.position += push;
 						Vector3 n = push.normalized;
@@ -153,12 +142,12 @@ namespace UnityEngine {
 						if (into < 0) body.velocity -= n * into;
 					}
 					if (touching && contacts.Add(pair)) {
-						Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { collider = box, relativeVelocity = hitVelocity });
-						if (own) Engine.Send(box.gameObject, "OnCollisionEnter", new Collision { collider = own, relativeVelocity = -hitVelocity });
+						Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { collider = box });
+						if (own) Engine.Send(box.gameObject, "OnCollisionEnter", new Collision { collider = own });
 					}
 					else if (!touching && contacts.Remove(pair)) {
-						Engine.Send(body.gameObject, "OnCollisionExit", new Collision { collider = box, relativeVelocity = hitVelocity });
-						if (own) Engine.Send(box.gameObject, "OnCollisionExit", new Collision { collider = own, relativeVelocity = -hitVelocity });
+						Engine.Send(body.gameObject, "OnCollisionExit", new Collision { collider = box });
+						if (own) Engine.Send(box.gameObject, "OnCollisionExit", new Collision { collider = own });
 					}
 				}
 			}
