@@ -32,7 +32,7 @@ public static class CourseScene {
 	public static Vector3 OnTrack(float x, float z, float up = 0) { return new Vector3(x, SurfaceY(z) + up, z); }
 
 	static void Build(string scene) {
-		int mission = Array.IndexOf(new GameControl().missionNames, scene);
+		int mission = Array.IndexOf(((GameControl)UnityEngine.Object.FindObjectOfType(typeof(GameControl))).missionNames, scene);
 		GameObject environment = new GameObject("Environment");
 		new GameObject("RampA").transform.position = RampA;
 		new GameObject("RampB").transform.position = RampB;

@@ -67,7 +67,7 @@ public static class Host {
 				case "screen": Screen.width = int.Parse(words[1]); Screen.height = int.Parse(words[2]); return "";
 				case "load": Engine.LoadScene(words[1]); return "";
 				case "dump": return Dump(rest);
-				case "set": return Set(words[1], string.Join(" ", words.Skip(2)), words.Length > 3 ? words[2] : null);
+				case "set": return Set(words);
 				case "spawn": {
 					GameObject go = new GameObject(words[1]);
 					foreach (string type in words.Skip(2)) go.AddComponent(FindType(type));
@@ -118,26 +118,22 @@ public static class Host {
 		return sb.ToString().TrimEnd();
 	}
 
-	static string Set(string target, string valueText, string memberPath) {
-		object owner;
-		string member;
-		if (memberPath == null) {
-			int dot = target.LastIndexOf('.');
-			owner = FindType(target.Substring(0, dot));
-			member = target.Substring(dot + 1);
+	/// <summary>"set Type.field VALUE" sets a static; "set OBJECT Component.field VALUE" a component's member.</summary>
+	static string Set(string[] words) {
+		bool isStatic = words[1].Contains('.');
+		string path = isStatic ? words[1] : words[2];
+		string valueText = string.Join(" ", words.Skip(isStatic ? 2 : 3));
+		int dot = path.LastIndexOf('.');
+		Type type = FindType(path.Substring(0, dot));
+		object instance = null;
+		if (!isStatic) {
+			GameObject go = GameObject.Find(words[1]);
+			if (!go) return "no object " + words[1];
+			instance = go.GetComponent(type);
+			if (instance == null) return "no component " + type.Name;
 		}
-		else {
-			GameObject go = GameObject.Find(target);
-			if (!go) return "no object " + target;
-			valueText = valueText.Substring(memberPath.Length).Trim();
-			int dot = memberPath.IndexOf('.');
-			owner = go.GetComponent(FindType(memberPath.Substring(0, dot)));
-			member = memberPath.Substring(dot + 1);
-			if (owner == null) return "no component " + memberPath.Substring(0, dot);
-		}
-		Type type = owner as Type ?? owner.GetType();
-		object instance = owner is Type ? null : owner;
-		var flags = BindingFlags.Public | BindingFlags.NonPublic | (instance == null ? BindingFlags.Static : BindingFlags.Instance);
+		string member = path.Substring(dot + 1);
+		var flags = BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
 		FieldInfo field = type.GetField(member, flags);
 		PropertyInfo property = field == null ? type.GetProperty(member, flags) : null;
 		Type valueType = field?.FieldType ?? property?.PropertyType;

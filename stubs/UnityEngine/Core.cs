@@ -52,11 +52,7 @@ namespace UnityEngine {
 			if (go) go.transform.root.gameObject.keep = true;
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static Object[] FindObjectsOfType(Type type) {
-			if (typeof(GameObject).IsAssignableFrom(type)) return Engine.objects.Where(g => g && g.activeInHierarchy).ToArray();
-			return Engine.objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components).Where(c => c && type.IsInstanceOfType(c)).ToArray();
-		}
+		public static Object FindObjectOfType(Type type) { return Engine.Components<Component>().FirstOrDefault(type.IsInstanceOfType); }
 	}
 
 	public sealed class GameObject : Object {
@@ -286,9 +282,7 @@ namespace UnityEngine {
 			return objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c).ToList();
 		}
 
-		static IEnumerable<MonoBehaviour> Behaviours() {
-			return objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(c => c).ToList();
-		}
+		static IEnumerable<MonoBehaviour> Behaviours() { return Components<MonoBehaviour>(); }
 
 		internal static void AwakeAll() {
 			foreach (MonoBehaviour b in Behaviours()) if (!b.awoken) Awake(b);
@@ -326,11 +320,7 @@ namespace UnityEngine {
 			Animation.Step(Time.deltaTime);
 			Run("LateUpdate");
 			GUI.BeginFrame();
-			foreach (MonoBehaviour b in Behaviours()) {
-				if (!b.enabled || !b.started || !b.gameObject.activeInHierarchy || !b) continue;
-				GUI.BeginOnGUI();
-				Call(b, "OnGUI");
-			}
+			Run("OnGUI", GUI.BeginOnGUI);
 			GUI.EndFrame();
 			Input.EndFrame();
 			foreach (Object o in pendingDestroys.Where(o => o.destroyAt <= Time.time + 1e-5f).ToList()) {
@@ -345,9 +335,13 @@ namespace UnityEngine {
 			}
 		}
 
-		static void Run(string method) {
-			foreach (MonoBehaviour b in Behaviours())
-				if (b.enabled && b.started && b.gameObject.activeInHierarchy && b) Call(b, method);
+		/// <summary>Calls a frame method on every started, enabled behaviour; before runs ahead of each call.</summary>
+		static void Run(string method, Action before = null) {
+			foreach (MonoBehaviour b in Behaviours()) {
+				if (!b.enabled || !b.started || !b.gameObject.activeInHierarchy || !b) continue;
+				before?.Invoke();
+				Call(b, method);
+			}
 		}
 
 		static void RunInvokes() {

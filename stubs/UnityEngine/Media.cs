@@ -34,14 +34,12 @@ namespace UnityEngine {
 		/// <summary>Seconds into the clip; a clip that does not loop stops at its end (length / pitch).</summary>
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
-		bool paused;
 		public void Play() {
 			if (!clip) return;
-			if (!paused) time = 0f;
-			paused = false;
+			time = 0f;
 			isPlaying = true;
 		}
-		public void Stop() { isPlaying = paused = false; time = 0f; }
+		public void Stop() { isPlaying = false; time = 0f; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) {}
 		internal void Step(float dt) {
