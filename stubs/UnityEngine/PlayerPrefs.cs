@@ -1,18 +1,17 @@
 // Part of the engine stand-in: stands in for the engine's PlayerPrefs (the player's saved settings),
 // kept in a text file so they survive a restart: the path comes from the environment variable
 // PLAYERPREFS_PATH, else "playerprefs.prefs" in the working folder. The file is read on first use and
-// written on every change, one entry a line: type (s, i, f), key and value separated by tabs, with
+// written on every change, one entry a line: key and value separated by a tab, with
 // backslash, tab and line breaks escaped.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 
 namespace UnityEngine {
 	public static class PlayerPrefs {
-		static Dictionary<string, object> values;
+		static Dictionary<string, string> values;
 		static string path;
 
 		/// <summary>The file; setting it makes the next use read the new file.</summary>
@@ -21,39 +20,28 @@ namespace UnityEngine {
 			set { path = value; values = null; }
 		}
 
-		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
+		public static void SetString(string key, string value) { Values[key] = value ?? ""; Write(); }
 
 		/// <summary>Forgets what is in memory and reads the file again.</summary>
 		public static void Reload() { values = null; Load(); }
 
-		static Dictionary<string, object> Values { get { if (values == null) Load(); return values; } }
-
-		static void Set(string key, object value) { Values[key] = value; Write(); }
+		static Dictionary<string, string> Values { get { if (values == null) Load(); return values; } }
 
 		static void Load() {
-			values = new Dictionary<string, object>();
+			values = new Dictionary<string, string>();
 			if (!File.Exists(Path)) return;
 			foreach (string line in File.ReadAllLines(Path, Encoding.UTF8)) {
 				string[] f = line.Split('\t');
-				if (f.Length != 3) continue;
-				string key = Unescape(f[1]), text = Unescape(f[2]);
-				switch (f[0]) {
-					case "s": values[key] = text; break;
-					case "i": values[key] = int.Parse(text, CultureInfo.InvariantCulture); break;
-					case "f": values[key] = float.Parse(text, CultureInfo.InvariantCulture); break;
-				}
+				if (f.Length == 2) values[Unescape(f[0])] = Unescape(f[1]);
 			}
 		}
 
 		static void Write() {
 			var sb = new StringBuilder();
-			foreach (var e in values.OrderBy(e => e.Key, StringComparer.Ordinal)) {
-				string type = e.Value is int ? "i" : e.Value is float ? "f" : "s";
-				string text = e.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(e.Value, CultureInfo.InvariantCulture);
-				sb.Append(type).Append('\t').Append(Escape(e.Key)).Append('\t').Append(Escape(text)).Append('\n');
-			}
+			foreach (var e in values.OrderBy(e => e.Key, StringComparer.Ordinal))
+				sb.Append(Escape(e.Key)).Append('\t').Append(Escape(e.Value)).Append('\n');
 			string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path));
 			if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
 			File.WriteAllText(Path, sb.ToString(), new UTF8Encoding(false));
