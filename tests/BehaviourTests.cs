@@ -116,6 +116,19 @@ public class BehaviourTests : TestSupport.Fresh {
 	}
 
 	[Fact]
+	public void BoarderNEWStopsTurningOnceTheTiltIsLetGo() {
+		Course();
+		BoarderNEW rider = Rider();
+		Host.Run("tilt 0 -0.6 0");
+		Frames(30);
+		Host.Run("tilt 0 0 0");
+		Frames(5);
+		float yaw = rider.transform.eulerAngles.y;
+		Frames(60);
+		Assert.True(rider.transform.eulerAngles.y <= yaw);                      // the slope may draw it back, the push no further
+	}
+
+	[Fact]
 	public void BoarderNEWSlowOnTheGroundLiesOnItKeepingItsHeadingAndHidesItsTrail() {
 		Course();
 		foreach (BoxCollider box in Engine.Components<BoxCollider>().Where(b => b.name == "Track")) box.gameObject.layer = 11;

@@ -299,6 +299,32 @@ public class CourseTests : TestSupport.Fresh {
 		Assert.Equal(0, GameObject.Find("SprayParticles").particleSystem.emissionRate);
 	}
 
+	[Fact]
+	public void SkidmarksHaveTheBoardsWidthAndLinkNoMarkThatIsWrittenOver() {
+		Ride("freeroam");
+		Mesh marks = GameObject.Find("Skidmarks").GetComponent<MeshFilter>().mesh;
+		int before = marks.vertexCount;                                         // laid standing at the start
+		Host.Run("frames 100");                                                 // straight for 2 s
+		Vector3[] v = marks.vertices;
+		Assert.True(v.Length > before);
+		for (int q = before; q < v.Length; q += 4) Assert.True(Vector3.Cross(v[q + 1] - v[q], v[q + 2] - v[q]).magnitude > 1e-3f);
+		Host.Run("frames 2500");                                                // past the ring's 1024 marks
+		v = marks.vertices;
+		for (int q = 0; q < v.Length; q += 4) {
+			Vector3 step = v[q + 2] - v[q];
+			Assert.True(new Vector2(step.x, step.z).magnitude < 5);              // over the ground; off the cliff the nose's ray drops
+		}
+	}
+
+	[Fact]
+	public void ThePickupCountShowsAgainAfterAPause() {
+		Ride("mission2");
+		Host.Run("frames 5");
+		Host.Run("press escape");
+		Host.Run("click Continue");
+		Assert.Contains("GUIText PickupGUI: \"0 of 8\"", Shown());
+	}
+
 	[Theory]
 	[InlineData("mission1", 0, 14999, "lose", "\"1 points short\"")]
 	[InlineData("mission2", 7, 0, "lose", "\"1 pickups missing\"")]

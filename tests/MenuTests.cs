@@ -55,6 +55,18 @@ public class MenuTests : TestSupport.Fresh {
 	}
 
 	[Fact]
+	public void APageDueOnTheTitleComesFirstAndTheDailyBonusAtTheNextTitle() {
+		Host.Start();
+		game = Find<GameControl>();
+		game.backMenu = "goldbonus";                                            // as after the last gold medal
+		Host.Run("frames 200");
+		Assert.Contains("You earned 90 stars", Shown());
+		Assert.Equal(0, game.tokens);
+		Host.Run("load title");
+		Assert.Equal(("dailytokens", 5000), (game.menu, game.tokens));
+	}
+
+	[Fact]
 	public void FreeRideLoadsItsSceneAndBackLeaves() {
 		Title();
 		Click("Play");

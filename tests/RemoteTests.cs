@@ -114,6 +114,17 @@ public class RemoteTests : TestSupport.Fresh {
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void ARemoteThatJoinsWhileTheGamePlaysIsToldItsStatus() {
+		MainScene("iPad");
+		Find<NetworkConnection>().ip_broadcast = "127.0.0.1";
+		Find<GameControl>().status = 1;
+		Host.Run("click gameControlGUI");
+		Host.Run("frames 5");                                                   // its status goes out while no remote hears it
+		using (Peer phone = new Peer(new TcpClient("127.0.0.1", 25069)))
+			Assert.True(Until(() => phone.Got("rpc Others ServerInfo s:1%3Atitle")));
+	}
+
 	[Theory]
 	[InlineData(true, "Disconnected from Game.")]
 	[InlineData(false, "Lost connection to Game.")]

@@ -515,7 +515,7 @@ public class BoarderNEW : MonoBehaviour
 		}
 		else
 		{
-			((Component)this).rigidbody.AddRelativeForce(((Component)this).transform.forward * forwardForce);
+			((Component)this).rigidbody.AddRelativeForce(Vector3.forward * forwardForce);
 		}
 		// Caps speed at maxVelocity but then restores the original vertical part, so falls are not
 		// capped and the final speed can exceed the limit.

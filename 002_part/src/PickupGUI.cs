@@ -37,6 +37,7 @@ myLastScore = gui;
 else {
 ((UnityEngine.Behaviour)(((UnityEngine.Component)(this)).guiText)).enabled = false;
 ((UnityEngine.Component)(this)).guiText.text = "";
+myLastScore = "";
 }
 }
 

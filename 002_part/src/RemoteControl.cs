@@ -3,8 +3,8 @@
  * rotate codes and the touch state into a colon-separated string and sends it to the server only
  * when it changes. It also sends a throttled ButtonPressed whose ID follows the server's status.
  * On the server, Update sends the game's status and menu as one string whenever that string
- * changes. RemoteInput and ServerInfo split these strings back into fields, and the connection
- * callbacks keep the status text current.
+ * changes or a player connects. RemoteInput and ServerInfo split these strings back into fields,
+ * and the connection callbacks keep the status text current.
  */
 using UnityEngine;
 using System;
@@ -166,6 +166,7 @@ public class RemoteControl : MonoBehaviour {
 	
 	public virtual void OnPlayerConnected () {
 		status = "screen";
+		lastserverData = string.Empty;
 	}
 	
 	public virtual void OnPlayerDisconnected () {

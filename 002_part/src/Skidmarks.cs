@@ -1,8 +1,9 @@
 /*
  * Keeps the board's skid marks in a ring of markSections and draws them as one strip mesh on this
- * object's MeshFilter. AddSkidMark2 stores a section whose edges are the tail and nose points and
- * chains it to the section at lastIndex; UpdateMesh builds a quad for every chained pair, with the
- * vertex alpha taken from each section's intensity. A lastIndex of -1 starts a new strip.
+ * object's MeshFilter. AddSkidMark2 stores a section whose edges lie markWidth apart across the line
+ * from tail to nose, either side of their middle, and chains it to the section at lastIndex; a
+ * section written over is no longer a link. UpdateMesh builds a quad for every chained pair, with
+ * the vertex alpha taken from each section's intensity. A lastIndex of -1 starts a new strip.
  */
 using UnityEngine;
 using System;
@@ -10,6 +11,7 @@ using System;
 [Serializable]
 public class Skidmarks : MonoBehaviour {
 	public int maxMarks = 1024;
+	public float markWidth = 0.3f;
 
 	private markSection[] skidmarks;
 	private int numMarks;
@@ -27,11 +29,14 @@ public class Skidmarks : MonoBehaviour {
 	public virtual int AddSkidMark2 (Vector3 pos, Vector3 normal, float intensity, int lastIndex, Vector3 nosePos, Vector3 tailPos) {
 		intensity = Mathf.Clamp01(intensity);
 		int index = numMarks % maxMarks;
+		for (int i = 0; i < maxMarks; i++) if (skidmarks[i].lastIndex == index) skidmarks[i].lastIndex = -1;
 		markSection mark = skidmarks[index];
+		Vector3 middle = (tailPos + nosePos) * 0.5f;
+		Vector3 across = Vector3.Cross(normal, nosePos - tailPos).normalized * (markWidth * 0.5f);
 		mark.pos = pos;
 		mark.normal = normal;
-		mark.posl = tailPos;
-		mark.posr = nosePos;
+		mark.posl = middle + across;
+		mark.posr = middle - across;
 		mark.intensity = intensity;
 		mark.lastIndex = lastIndex;
 		numMarks++;
