@@ -8,7 +8,7 @@ using System.Text;
 using UnityEngine;
 
 public static class Host {
-	public const string Help = "commands: frames N | show | click LABEL | tap X Y | touch X Y | untouch | tilt X Y Z | key NAME | keyup NAME"
+	public const string Help = "commands: frames N | show | click LABEL | tap X Y | touch X Y | untouch | tilt X Y Z | head X Y | head off | key NAME | keyup NAME"
 		+ " | press NAME | screen W H | load SCENE | dump OBJECT | set OBJECT Component.field VALUE | set Type.field VALUE | spawn NAME Component... | quit";
 	static bool setUp;
 
@@ -61,6 +61,9 @@ public static class Host {
 				case "touch": Input.Touch(F(words[1]), F(words[2])); return "";
 				case "untouch": Input.Untouch(); return "";
 				case "tilt": Input.SetAcceleration(new Vector3(F(words[1]), F(words[2]), F(words[3]))); return "";
+				case "head":
+					HeadTrackingReceiver.lastEvent = words[1] == "off" ? null : new HeadTrackingReceiver.HeadEvent { isTracking = true, x = F(words[1]), y = F(words[2]) };
+					return "";
 				case "key": Input.KeyDown(words[1]); return "";
 				case "keyup": Input.KeyUp(words[1]); return "";
 				case "press": Input.Press(words[1]); Engine.Frames(2); return "";
@@ -77,7 +80,8 @@ public static class Host {
 				default: return "unknown command; " + Help;
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException) {
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException
+			|| e is InvalidCastException || e is OverflowException) {
 			return "cannot do that: " + e.Message;
 		}
 	}
@@ -114,8 +118,22 @@ public static class Host {
 				if (value is Array a) value = "[" + a.Length + "]";
 				sb.AppendLine("    " + f.Name + " = " + value);
 			}
+			foreach (string drawn in Drawn(c)) sb.AppendLine("    " + drawn);
 		}
 		return sb.ToString().TrimEnd();
+	}
+
+	/// <summary>What the engine would draw or play for a stand-in component, as "name = value" lines.</summary>
+	static string[] Drawn(Component c) {
+		switch (c) {
+			case Renderer r: return new[] { "texture = " + (r.sharedMaterial.mainTexture ? r.sharedMaterial.mainTexture.name : ""), "color = " + r.sharedMaterial.color };
+			case MeshFilter m: return new[] { "vertices = " + (m.sharedMesh ? m.sharedMesh.vertexCount : 0) };
+			case ParticleEmitter p: return new[] { "emit = " + p.emit };
+			case ParticleSystem p: return new[] { "emissionRate = " + p.emissionRate };
+			case AudioSource a: return new[] { "clip = " + (a.clip ? a.clip.name : ""), "isPlaying = " + a.isPlaying };
+			case Animation a: return new[] { "playing = " + string.Join(" ", a.Cast<AnimationState>().Where(s => s.enabled).Select(s => s.name)) };
+			default: return new string[0];
+		}
 	}
 
 	/// <summary>"set Type.field VALUE" sets a static; "set OBJECT Component.field VALUE" a component's member.</summary>
@@ -133,6 +151,7 @@ public static class Host {
 			if (instance == null) return "no component " + type.Name;
 		}
 		string member = path.Substring(dot + 1);
+		if (type == typeof(InAppStore) || (type == typeof(GameControl) && member == "expack1")) return "cannot do that: only the store sets " + member;
 		var flags = BindingFlags.Public | BindingFlags.NonPublic | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
 		FieldInfo field = type.GetField(member, flags);
 		PropertyInfo property = field == null ? type.GetProperty(member, flags) : null;

@@ -37,13 +37,12 @@ public static class WifiRemote {
 	public static void Reset() { networkStatus = "off"; }
 }
 
-/// <summary>Stands in for the in-app store: ready, and it answers unpaid (only a test may set paid).</summary>
+/// <summary>Stands in for the in-app store: ready, and it answers unpaid.</summary>
 public static class InAppStore {
 	public static string status = "ready";
-	public static bool paid;
-	public static bool Buy(string id) { return paid; }
+	public static bool Buy(string id) { return false; }
 	public static string GetPrice(string id) { return "$0.99"; }
-	public static void Reset() { status = "ready"; paid = false; }
+	public static void Reset() { status = "ready"; }
 }
 
 namespace UnityEngine {

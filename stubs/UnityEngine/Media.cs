@@ -4,6 +4,7 @@
 // Animation.Step(dt) each frame), particles (ParticleEmitter, ParticleSystem), rendering (Renderer,
 // Material, Mesh, MeshFilter, Camera, RenderSettings, QualitySettings). Nothing is drawn or heard.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -74,7 +75,8 @@ namespace UnityEngine {
 		internal void Stop() { enabled = false; time = 0f; weight = 0f; fadeRate = 0f; }
 	}
 
-	public class Animation : Behaviour {
+	/// <summary>Enumerates its states, as the engine's Animation does.</summary>
+	public class Animation : Behaviour, IEnumerable {
 		List<AnimationState> states = new List<AnimationState>();
 		public WrapMode wrapMode { get; set; }
 
@@ -108,6 +110,7 @@ namespace UnityEngine {
 		}
 		public void Stop() { foreach (AnimationState s in states) s.Stop(); }
 		public void Rewind(string name) { this[name].time = 0f; }
+		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		internal override void OnAdded() { states = states.Select(s => s.Copy()).ToList(); }
 

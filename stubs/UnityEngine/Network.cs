@@ -110,27 +110,25 @@ namespace UnityEngine {
 			return NetworkConnectionError.NoError;
 		}
 
-		/// <summary>Starts connecting; OnConnectedToServer or OnFailedToConnect follows in a later frame.</summary>
+		/// <summary>Connects at once (on a local network that takes less than a frame); OnConnectedToServer or OnFailedToConnect follows in a later frame.</summary>
 		public static NetworkConnectionError Connect(string IP, int remotePort) {
 			if (peerType != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
 			if (string.IsNullOrEmpty(IP)) return NetworkConnectionError.EmptyConnectTarget;
 			peerType = NetworkPeerType.Connecting;
 			int gen = generation;
-			Background(() => {
-				Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-				Peer p = Open(s, gen);
-				try {
-					if (p == null || !s.ConnectAsync(IP, remotePort).Wait(5000)) throw new TimeoutException();
-				}
-				catch (Exception) {
-					s.Close();
-					Queue(gen, () => { peerType = NetworkPeerType.Disconnected; Engine.Broadcast("OnFailedToConnect", NetworkConnectionError.ConnectionFailed); });
-					return;
-				}
-				p.player.ipAddress = IP;
-				Queue(gen, () => { peers.Add(p); peerType = NetworkPeerType.Client; Engine.Broadcast("OnConnectedToServer"); });
-				Read(p, gen);
-			});
+			Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+			Peer p = Open(s, gen);
+			try {
+				if (p == null || !s.ConnectAsync(IP, remotePort).Wait(5000)) throw new TimeoutException();
+			}
+			catch (Exception) {
+				s.Close();
+				Queue(gen, () => { peerType = NetworkPeerType.Disconnected; Engine.Broadcast("OnFailedToConnect", NetworkConnectionError.ConnectionFailed); });
+				return NetworkConnectionError.NoError;
+			}
+			p.player.ipAddress = IP;
+			Queue(gen, () => { peers.Add(p); peerType = NetworkPeerType.Client; Engine.Broadcast("OnConnectedToServer"); });
+			Background(() => Read(p, gen));
 			return NetworkConnectionError.NoError;
 		}
 
