@@ -1,6 +1,7 @@
 // The host's scenes for the Wi-Fi remote: "Main" (the remote's start: GameControl, RemoteControl with
 // its NetworkView, NetworkConnection, built on the first load only, as they are kept), "Remote" (the
-// pads: grab, rotate and the one button, laid out for a 480-pixel-wide screen) and "cube" (a test of the pad: tilt spins a cube, a pad quadrant colours it).
+// pads: grab, rotate and the one button, laid out for a 480-pixel-wide screen) and "cube" (a test of
+// the pad: tilt spins a cube, a pad quadrant colours it).
 using System;
 using UnityEngine;
 
