@@ -398,6 +398,10 @@ public class BehaviourTests : TestSupport.Fresh {
 		Frames(100);
 		Near(Vector3.down, post.forward, 1e-3f);
 		Assert.Equal(Vector3.zero, post.position);
+		Host.Run("spawn Slow RotateToGround");
+		Time.timeScale = 0.7f;                                                // steps of 1.26 degrees, none landing on 90
+		Frames(150);
+		Near(Vector3.down, GameObject.Find("Slow").transform.forward, 1e-3f);
 	}
 
 	[Fact]
@@ -429,8 +433,10 @@ public class BehaviourTests : TestSupport.Fresh {
 		Object.DestroyImmediate(first[0]);
 		Mesh[] second = Triangles.GetMeshes(10, 10);
 		Assert.NotSame(first, second);
+		Mesh old = second[0];
 		Mesh[] third = Triangles.GetMeshes(10, 11);
 		Assert.NotSame(second, third);
+		Assert.False(old);                                                     // a new size destroys the meshes it replaces
 		Mesh mesh = third[0];
 		Assert.Equal(110 * 3, mesh.vertexCount);
 		Triangles.Cleanup();

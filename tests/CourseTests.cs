@@ -184,6 +184,21 @@ public class CourseTests : TestSupport.Fresh {
 	}
 
 	[Fact]
+	public void WithoutSprayOrGrindParticlesTheRiderStillLaysSkidmarksAndGrinds() {
+		Action<string> build = Engine.DefaultScene;
+		Engine.DefaultScene = scene => {
+			build(scene);
+			UnityEngine.Object.DestroyImmediate(GameObject.Find("SprayParticles"));
+			UnityEngine.Object.DestroyImmediate(GameObject.Find("GrindParticles"));
+		};
+		try { Ride(); }
+		finally { Engine.DefaultScene = build; }
+		Assert.True(GameObject.Find("Skidmarks").GetComponent<MeshFilter>().mesh.vertexCount > 0);
+		Until(() => rider.myAction == "grind");
+		Assert.Equal(2, Land());
+	}
+
+	[Fact]
 	public void PickupsSpellALetterMissionsWordAndTheHintCrateShowsTheHintWithABurstThatFollows() {
 		Ride("mission3");
 		Assert.Contains("TextMesh Pickup: \"c\"", Shown());

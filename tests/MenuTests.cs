@@ -232,6 +232,19 @@ public class MenuTests : TestSupport.Fresh {
 	}
 
 	[Fact]
+	public void EachScreenshotIsAskedForAndThenSaidSaved() {
+		Title();
+		for (int shot = 0; shot < 2; shot++) {
+			game.menu = "screenshot";
+			Host.Run("frames 2");
+			Assert.Equal("screenshot|album", PlayerPrefs.GetString("sb_command", ""));
+			Host.Run("frames 40");
+			Assert.Equal("pause", game.menu);
+			Assert.StartsWith("alertOK|Screenshot Saved|", PlayerPrefs.GetString("sb_command", ""));
+		}
+	}
+
+	[Fact]
 	public void LoadGameUsesASlotAndClearsTheActiveOneAfterAsking() {
 		Title();
 		Click("Options");

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -96,6 +97,10 @@ public class RemoteTests : TestSupport.Fresh {
 		Find<NetworkConnection>().ip_broadcast = "127.0.0.1";
 		Host.Run("click gameControlGUI");
 		Assert.Equal(("screen", "Looking for remote control."), (NetworkConnection.status, NetworkConnection.networkMessage));
+		var announcer = (UdpClient)typeof(NetworkConnection).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<NetworkConnection>());
+		announcer.Client.ReceiveTimeout = 2000;                                  // its announcement to this machine comes back to its own port
+		IPEndPoint from = null;
+		Assert.Equal(Network.player.ipAddress, Encoding.ASCII.GetString(announcer.Receive(ref from)));
 		using (Peer phone = new Peer(new TcpClient("127.0.0.1", 25069))) {
 			Assert.True(Until(() => NetworkConnection.networkMessage == "Connected to Controller."));
 			Assert.Equal("screen", remote.status);

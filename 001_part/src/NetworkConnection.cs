@@ -95,7 +95,7 @@ public class NetworkConnection : MonoBehaviour
 			while (true)
 			{
 				ASCIIEncoding asen = new ASCIIEncoding();
-				Byte[] sendBytes = asen.GetBytes(Network.player.ipAddress.ToString());
+				Byte[] sendBytes = asen.GetBytes(ip);
 				server.Send(sendBytes,sendBytes.Length,ip_broadcast,Convert.ToInt32(port));
 				System.Threading.Thread.Sleep(100);
 			}

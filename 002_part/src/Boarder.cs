@@ -638,10 +638,10 @@ public class Boarder : MonoBehaviour {
 			
 			else if (myAction == "grind") {
 				EasePlayerModel();
-				grindParticles.emit = true;
+				if (grindParticles) grindParticles.emit = true;
 				jumpMessage = jumpScore + "\n" + "Grind";
 				if (mySurface != "Grind") {
-					grindParticles.emit = false;
+					if (grindParticles) grindParticles.emit = false;
 					myAirCount = 42;
 					myAction = "inair";
 					rigidbody.AddRelativeForce(Vector3.up * 50, ForceMode.Acceleration);
@@ -803,9 +803,9 @@ public class Boarder : MonoBehaviour {
 		
 		
 		if (myAction == "grind") {
-			// Places the rider on the rail's forward line at its current distance from the rail
-			// origin, points it along the rail while keeping its speed, then lifts it 1.3 units.
-			float distPath = Vector3.Distance(this.transform.position, grindTransform.position);
+			// Places the rider on the rail's forward line at its current distance along the rail
+			// from its origin, points it along the rail while keeping its speed, then lifts it 1.3 units.
+			float distPath = Vector3.Dot(this.transform.position - grindTransform.position, grindTransform.forward);
 			this.transform.position = grindTransform.position + (grindTransform.forward * (distPath * 1));
 			this.transform.forward = grindVector;
 			this.rigidbody.velocity = grindVector * this.rigidbody.velocity.magnitude;
@@ -997,7 +997,7 @@ public class Boarder : MonoBehaviour {
 			}
 			
 			// spray particles
-			sprayParticles.particleSystem.emissionRate = Mathf.Clamp(sprayParticles.particleSystem.emissionRate, 0, 100);
+			if (sprayParticles) sprayParticles.particleSystem.emissionRate = Mathf.Clamp(sprayParticles.particleSystem.emissionRate, 0, 100);
 		}// skidmarks
 		
 		

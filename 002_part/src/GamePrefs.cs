@@ -21,6 +21,7 @@ public class GamePrefs : MonoBehaviour {
 	}
 
 	public virtual void FindDocPath () {
+		if(!gameControl) return;
 		string NewPath=docPath+("/snowprefs"+gameControl.gameSlot+".txt");
 		string OldPath=string.Empty+("/snowprefs"+gameControl.gameSlot+".txt");
 		if(PlayerPrefs.GetString(NewPath,string.Empty)!=string.Empty&&PlayerPrefs.GetString(OldPath,string.Empty)==string.Empty) {

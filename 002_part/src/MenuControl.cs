@@ -453,6 +453,8 @@ public class MenuControl : MonoBehaviour {
 		else infoTimer = Time.realtimeSinceStartup;
 		gameCenterSubMenu = false;
 		scrollSpeed = 0;	
+		scrollPos = 0;
+		menuCounter = 0;
 
 		activeID = 1;
 		isTouching = false;
@@ -568,7 +570,7 @@ public class MenuControl : MonoBehaviour {
 	}
 	
 	public void MissionScreen(int whichWay) {
-		if(missionXtarget > -50 && missionXtarget <= -900) return;
+		if((missionXtarget > -50 && whichWay < 0) || (missionXtarget <= -900 && whichWay > 0)) return;
 		missionXtarget = Mathf.Clamp(missionXtarget - (480*whichWay),-960,0);
 		activeID -= 4*whichWay;
 	}
@@ -1385,7 +1387,7 @@ public class MenuControl : MonoBehaviour {
 				GUI.Label(AddRect(new Rect((screenWidth*0.5f)-200,(screenHeight*0.5f),400,60), fromTopRect), gameControl.endMessage, textStyle);
 				tempRect = AddRect(button5Rect,fromLeftRect);
 				if(pulse && activeID == 1) tempRect = AddRect(tempRect,activeRect);
-				if(GUI.Button(AddRect(tempRect, fromLeftRect), "Next", customButton) || gameControl.remoteButtonPressed ||  (Pressed("action0"))) {
+				if(GUI.Button(tempRect, "Next", customButton) || gameControl.remoteButtonPressed ||  (Pressed("action0"))) {
 					gameControl.menu = "lose2";
 					buttonPressed();
 				}

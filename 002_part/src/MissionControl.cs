@@ -59,7 +59,7 @@ public class MissionControl : MonoBehaviour {
 			brief					+= "Score over " + score + " points";
 
 		if (pickups > 0)
-			brief					+= pickupAction + " " + pickups + " " + pickupName;
+			brief					+= (score > 0 ? "\n" : "") + pickupAction + " " + pickups + " " + pickupName;
 
 		// A zero clock means free ride: the brief built above is replaced entirely, and the mac
 		// flag picks the finishing instruction.

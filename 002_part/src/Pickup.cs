@@ -134,16 +134,16 @@ public class Pickup : MonoBehaviour {
 		if (spinVector != Vector3.zero)
 			transform.Rotate(spinVector * Time.deltaTime);	
         			
-        // A zero pickupDist leaves collection to the trigger alone.
-        if (pickupDist == 0)
-        	return;
-        	
         if (faceCamera) {
 			origEulerAngles				= transform.eulerAngles;
 			transform.LookAt(Camera.main.transform);
 			transform.eulerAngles		= new Vector3(origEulerAngles.x, transform.eulerAngles.y, origEulerAngles.z);
 		}
 		       	
+        // A zero pickupDist leaves collection to the trigger alone.
+        if (pickupDist == 0)
+        	return;
+        	
         float dist			= Vector3.Distance(transform.position, myPlayer.transform.position);
 		if (dist < pickupDist)
             Collect();

@@ -1,6 +1,6 @@
 /*
- * Tips the object forward around its starting position at 90 degrees per second until its x Euler
- * angle reaches 90.
+ * Tips the object forward around its starting position at 90 degrees per second until it has tipped
+ * 90 degrees from upright.
  */
 using UnityEngine;
 
@@ -13,7 +13,8 @@ public class RotateToGround : MonoBehaviour {
 	}
 
     void Update () {
-    	if (transform.eulerAngles.x < 90)
-    		transform.RotateAround(pivotPoint, Vector3.right, 90 * Time.deltaTime);
+    	float tipped = Vector3.Angle(transform.up, Vector3.up);
+    	if (tipped < 90)
+    		transform.RotateAround(pivotPoint, Vector3.right, Mathf.Min(90 * Time.deltaTime, 90 - tipped));
 	}
 }

@@ -2,8 +2,8 @@
  * Builds and caches a static set of meshes that together hold one zero-size triangle per pixel of
  * a totalWidth by totalHeight grid, with at most 21666 triangles in each mesh. GetMeshes returns
  * the cached array while every mesh still exists and the pixel count is unchanged; otherwise it
- * rebuilds each chunk through GetMesh. Cleanup destroys the meshes. The static fields meshes and
- * currentTris are shared by every caller.
+ * destroys the old meshes and rebuilds each chunk through GetMesh. Cleanup destroys the meshes.
+ * The static fields meshes and currentTris are shared by every caller.
  */
 using UnityEngine;
 
@@ -43,6 +43,7 @@ public class Triangles : MonoBehaviour {
 		// no recalculation
 		if(HasMeshes() && currentTris == (totalWidth*totalHeight)) return meshes;
 		// recalculate
+		Cleanup();
 		int maxTriCount = 21666;
 		// this currentTris is maybe not needed, but knowing when to re-can the meshes when the dimensions of the rect we want changes is maybe useful
 		// to users of this library, so lets expose it

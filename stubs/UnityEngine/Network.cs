@@ -68,13 +68,15 @@ namespace UnityEngine {
 		static readonly List<Socket> sockets = new List<Socket>(); // every open socket, under gate
 		static TcpListener listener;
 		static int generation;                                     // bumped by Close: older threads' events are dropped
+		static Thread mainThread;                                  // the engine's API answers on this thread alone
 
 		public static NetworkPeerType peerType { get; private set; }
 		public static bool isServer { get { return peerType == NetworkPeerType.Server; } }
 		public static bool isClient { get { return peerType == NetworkPeerType.Client; } }
-		/// <summary>This machine: its first non-loopback IPv4 address, else 127.0.0.1.</summary>
+		/// <summary>This machine: its first non-loopback IPv4 address, else 127.0.0.1; main thread only, as in the engine.</summary>
 		public static NetworkPlayer player {
 			get {
+				if (Thread.CurrentThread != mainThread) throw new InvalidOperationException("get_player can only be called from the main thread.");
 				IPAddress address = iPhoneSettings.UpInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(a => a.Address)
 					.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
 				return new NetworkPlayer { ipAddress = address == null ? "127.0.0.1" : address.ToString() };
@@ -149,6 +151,7 @@ namespace UnityEngine {
 		/// <summary>Closes everything without messages; the device model goes back to its default.</summary>
 		public static void Reset() {
 			Close();
+			mainThread = Thread.CurrentThread;
 			peerType = NetworkPeerType.Disconnected;
 			iPhoneSettings.model = iPhoneSettings.DefaultModel();
 		}
