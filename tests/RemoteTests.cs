@@ -94,7 +94,7 @@ public class RemoteTests : TestSupport.Fresh {
 	public void TheGameHostsARemoteOnLoopbackTakesItsInputAndHearsItLeave() {
 		RemoteControl remote = MainScene("iPad");
 		GameControl game = Find<GameControl>();
-		Find<NetworkConnection>().ip_broadcast = "127.0.0.1";
+		Find<NetworkConnection>().ip_broadcast = "127.255.255.255";	// the broadcast address of this machine's loopback
 		Host.Run("click gameControlGUI");
 		Assert.Equal(("screen", "Looking for remote control."), (NetworkConnection.status, NetworkConnection.networkMessage));
 		var announcer = (UdpClient)typeof(NetworkConnection).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<NetworkConnection>());

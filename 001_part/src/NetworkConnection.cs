@@ -141,6 +141,7 @@ public class NetworkConnection : MonoBehaviour
 				string myIP = Network.player.ipAddress.ToString();
 				ip = myIP;
 				server = new UdpClient(Convert.ToInt32(port));
+				server.EnableBroadcast = true;
 				receivePoint = new IPEndPoint(IPAddress.Parse(myIP),Convert.ToInt32(port));
 				Thread receiveThread = new Thread(new ThreadStart(start_server));
 				receiveThread.Start();
