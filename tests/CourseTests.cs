@@ -296,6 +296,7 @@ public class CourseTests : TestSupport.Fresh {
 		rider.transform.position = CourseScene.OnTrack(30, 100, 0.8f);          // beside the track
 		Until(() => rider.transform.position == GameObject.Find("DummyStart").transform.position);
 		Assert.Equal(Vector3.zero, rider.rigidbody.velocity);
+		Assert.Equal((0, 0), (rider.jumpScore, rider.myAirCount));              // the fall is no jump
 	}
 
 	[Fact]

@@ -484,6 +484,8 @@ public class Boarder : MonoBehaviour {
 			if (transform.position.y < myResetY) {
 				rigidbody.velocity = new Vector3(0,0,0);
 				MoveToStart();
+				resetGrab();
+				myAirCount = 0;
 			}
 			
 			bool crouch = false;
