@@ -8,7 +8,6 @@
  * handed to the scene's GameControl.
  */
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -130,26 +129,26 @@ public class BoarderNEW : MonoBehaviour
 	public virtual void Awake()
 	{
 		myEnvironment = GameObject.Find("Environment");
-		if ((bool)myEnvironment)
+		if (myEnvironment)
 		{
-			GameObject gameObject = GameObject.Find("RampA");
-			GameObject gameObject2 = GameObject.Find("RampB");
+			GameObject rampA = GameObject.Find("RampA");
+			GameObject rampB = GameObject.Find("RampB");
 			// Offset from RampA to RampB, subtracted from the rider and the camera when the
 			// MoveTrigger is hit.
-			myEnvironmentOffset = gameObject2.transform.position - gameObject.transform.position;
-			myResetY = gameObject2.transform.position.y;
+			myEnvironmentOffset = rampB.transform.position - rampA.transform.position;
+			myResetY = rampB.transform.position.y;
 		}
-		myOrigPos = ((Component)this).transform.position;
-		((Component)this).audio.volume = 0f;
-		((Component)this).audio.clip = soundBoard;
+		myOrigPos = transform.position;
+		audio.volume = 0f;
+		audio.clip = soundBoard;
 		myTrail = GameObject.Find("SnowTrail");
-		if ((bool)myTrail)
+		if (myTrail)
 		{
 			myTrail.renderer.enabled = false;
-			Debug.Log((object)"Trail found");
+			Debug.Log("Trail found");
 		}
 		myShadow = GameObject.Find("Shadow");
-		if ((bool)myShadow)
+		if (myShadow)
 		{
 			myShadow.layer = 8;
 		}
@@ -160,41 +159,41 @@ public class BoarderNEW : MonoBehaviour
 		gameControl = (GameControl)UnityEngine.Object.FindObjectOfType(typeof(GameControl));
 		if (gameControl.soundfxOff)
 		{
-			((Component)this).audio.volume = 0f;
+			audio.volume = 0f;
 		}
 		else
 		{
-			((Component)this).audio.volume = 1f;
+			audio.volume = 1f;
 		}
-		((Component)this).rigidbody.centerOfMass = new Vector3(0f, massCenterY, 0f);
+		rigidbody.centerOfMass = new Vector3(0f, massCenterY, 0f);
 		// Drag from the inspector is kept because OnCollisionEnter sets drag to zero on every
 		// surface other than the track.
-		origDrag = ((Component)this).rigidbody.drag;
-		GameObject gameObject = GameObject.Find("DummyStart");
-		if ((bool)gameObject)
+		origDrag = rigidbody.drag;
+		GameObject dummyStart = GameObject.Find("DummyStart");
+		if (dummyStart)
 		{
-			((Component)this).transform.position = gameObject.transform.position;
+			transform.position = dummyStart.transform.position;
 		}
 		myCamera = (Camera)UnityEngine.Object.FindObjectOfType(typeof(Camera));
-		((Component)this).audio.Play();
+		audio.Play();
 		Invoke("resetGrab", 1f);
-		((Component)this).rigidbody.velocity = ((Component)this).transform.forward.normalized * 10f;
+		rigidbody.velocity = transform.forward.normalized * 10f;
 	}
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
 		// Shifting the rider and the camera by the same offset keeps the view steady while the
 		// rider is moved along the course.
-		if (((UnityEngine.Object)other).name == "MoveTrigger")
+		if (other.name == "MoveTrigger")
 		{
-			((Component)this).transform.position = ((Component)this).transform.position - myEnvironmentOffset;
-			((Component)myCamera).transform.position = ((Component)myCamera).transform.position - myEnvironmentOffset;
+			transform.position = transform.position - myEnvironmentOffset;
+			myCamera.transform.position = myCamera.transform.position - myEnvironmentOffset;
 		}
-		else if (((UnityEngine.Object)other).name.IndexOf("Tree") != -1)
+		else if (other.name.IndexOf("Tree") != -1)
 		{
 			myAction = "wipeout";
 			myWipeCount = 60;
-			((Component)this).audio.PlayOneShot(soundWipeout);
+			audio.PlayOneShot(soundWipeout);
 			// Vibration is requested by writing a command string to PlayerPrefs.
 			PlayerPrefs.SetString("sb_command", "vibrate");
 			jumpScore = 0;
@@ -203,14 +202,14 @@ public class BoarderNEW : MonoBehaviour
 		}
 		else
 		{
-			Debug.Log((object)((UnityEngine.Object)other).name);
+			Debug.Log(other.name);
 		}
 	}
 
 	public virtual void MoveToStart()
 	{
-		((Component)this).transform.position = myOrigPos;
-		((Component)myCamera).transform.position = myOrigPos;
+		transform.position = myOrigPos;
+		myCamera.transform.position = myOrigPos;
 	}
 
 	public virtual void checkGrab()
@@ -219,32 +218,32 @@ public class BoarderNEW : MonoBehaviour
 		myGrab = string.Empty;
 		// Maps the touch quadrant to a grab slot (mouse y grows upward): top-left 0, top-right 1,
 		// bottom-left 2, bottom-right 3. The value 10 means no touch and leaves the grab empty.
-		int num = 10;
+		int grabID = 10;
 		if (Input.GetMouseButton(0))
 		{
 			if (Input.mousePosition.x < 240f)
 			{
 				if (Input.mousePosition.y < 160f)
 				{
-					num = 2;
+					grabID = 2;
 				}
 				else
 				{
-					num = 0;
+					grabID = 0;
 				}
 			}
 			else if (Input.mousePosition.y < 160f)
 			{
-				num = 3;
+				grabID = 3;
 			}
 			else
 			{
-				num = 1;
+				grabID = 1;
 			}
 		}
-		if (num != 10)
+		if (grabID != 10)
 		{
-			myGrab = gameControl.activeGrabs[num];
+			myGrab = gameControl.activeGrabs[grabID];
 		}
 		if (myGrabLast != myGrab)
 		{
@@ -270,7 +269,7 @@ public class BoarderNEW : MonoBehaviour
 			{
 				myGrabMult++;
 			}
-			myGrabList = RuntimeServices.op_Addition(myGrabList, myGrab);
+			myGrabList += myGrab;
 		}
 	}
 
@@ -278,7 +277,7 @@ public class BoarderNEW : MonoBehaviour
 	{
 		if (myGrabMult > 1)
 		{
-			jumpMessage = RuntimeServices.op_Addition(jumpMessage, RuntimeServices.op_Addition(" x", (object)myGrabMult));
+			jumpMessage += " x" + myGrabMult;
 		}
 	}
 
@@ -294,7 +293,7 @@ public class BoarderNEW : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (((Component)this).transform.position.y < myResetY)
+		if (transform.position.y < myResetY)
 		{
 			MissionControl missionControl = (MissionControl)UnityEngine.Object.FindObjectOfType(typeof(MissionControl));
 			if (missionControl.clock == 0)
@@ -306,7 +305,7 @@ public class BoarderNEW : MonoBehaviour
 				MoveToStart();
 			}
 		}
-		bool flag = false;
+		bool crouch = false;
 		braking = false;
 		// While airborne, any touch means grab; on the ground, the bottom-left quadrant brakes and
 		// the bottom-right quadrant squats.
@@ -314,7 +313,7 @@ public class BoarderNEW : MonoBehaviour
 		{
 			if (myAction == "inair" || myAction == "grab")
 			{
-				flag = true;
+				crouch = true;
 			}
 			else if (Input.mousePosition.y < 160f)
 			{
@@ -324,12 +323,11 @@ public class BoarderNEW : MonoBehaviour
 				}
 				else
 				{
-					flag = true;
+					crouch = true;
 				}
 			}
 		}
 		myActionLast = myAction;
-		bool flag2 = false;
 		// A wipeout lasts until the counter set to 60 goes negative, about 60 physics steps.
 		if (myAction == "wipeout")
 		{
@@ -347,11 +345,11 @@ public class BoarderNEW : MonoBehaviour
 			{
 				if (myAirCount > 40)
 				{
-					if (flag)
+					if (crouch)
 					{
 						myAction = "wipeout";
 						myWipeCount = 60;
-						((Component)this).audio.PlayOneShot(soundWipeout);
+						audio.PlayOneShot(soundWipeout);
 						PlayerPrefs.SetString("sb_command", "vibrate");
 						jumpScore = 0;
 						jumpMessage = "\nWipeout";
@@ -360,11 +358,11 @@ public class BoarderNEW : MonoBehaviour
 					else
 					{
 						myAction = "land";
-						((Component)this).audio.PlayOneShot(soundLand);
+						audio.PlayOneShot(soundLand);
 						// Example: a jump score of 50 with a multiplier of 3 adds 150.
 						jumpScore *= myGrabMult;
 						gameControl.updateScore(jumpScore);
-						jumpMessage = RuntimeServices.op_Addition((object)jumpScore, "\nLanded ");
+						jumpMessage = jumpScore + "\nLanded ";
 						resetGrab();
 					}
 				}
@@ -376,13 +374,13 @@ public class BoarderNEW : MonoBehaviour
 				myAirCount = 0;
 				squatCounter = 0;
 			}
-			else if (flag && myAirCount > 40)
+			else if (crouch && myAirCount > 40)
 			{
 				// Grabs need more than 40 air steps, and an ollie starts the counter at 30, so a
 				// grab becomes possible after about 10 more steps.
 				myAction = "grab";
 				checkGrab();
-				jumpMessage = RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)jumpScore, "\n"), myGrab);
+				jumpMessage = jumpScore + "\n" + myGrab;
 				addGrabMultiplier();
 			}
 			else
@@ -390,14 +388,14 @@ public class BoarderNEW : MonoBehaviour
 				myAction = "inair";
 				if (myAirCount > 40)
 				{
-					jumpMessage = RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)jumpScore, "\n"), "Jump");
+					jumpMessage = jumpScore + "\n" + "Jump";
 					addGrabMultiplier();
 				}
 			}
 		}
 		else
 		{
-			if (flag)
+			if (crouch)
 			{
 				if (myAction != "wipeout")
 				{
@@ -411,11 +409,9 @@ public class BoarderNEW : MonoBehaviour
 				// the board's up axis. The early return skips this frame's volume update.
 				if (squatCounter > 10)
 				{
-					flag2 = true;
 					myAction = "inair";
 					mySurface = string.Empty;
-					float num = ollieForce;
-					((Component)this).rigidbody.AddRelativeForce(Vector3.up * num, ForceMode.Acceleration);
+					rigidbody.AddRelativeForce(Vector3.up * ollieForce, ForceMode.Acceleration);
 					myAirCount = 30;
 					squatCounter = 0;
 					return;
@@ -448,7 +444,7 @@ public class BoarderNEW : MonoBehaviour
 		{
 			myVolume = Mathf.Clamp(myVolume - 0.04f, 0.25f, 1f);
 		}
-		((Component)this).audio.volume = myVolume;
+		audio.volume = myVolume;
 	}
 
 	public virtual void FixedUpdate()
@@ -473,32 +469,32 @@ public class BoarderNEW : MonoBehaviour
 				jumpScore += 5;
 			}
 		}
-		int num = 1;
+		int tiltDirection = 1;
 		// When the game status is 2, the tilt direction is inverted.
 		if (gameControl.status == 2)
 		{
-			num = -1;
+			tiltDirection = -1;
 		}
-		float num2 = (0f - Input.acceleration.y) * (float)num;
+		float tilt = -Input.acceleration.y * tiltDirection;
 		// A tilt reading of exactly zero falls back to the Horizontal axis, so keyboard steering
 		// works in the editor.
-		if (num2 == 0f)
+		if (tilt == 0f)
 		{
-			num2 = Input.GetAxis("Horizontal");
+			tilt = Input.GetAxis("Horizontal");
 		}
-		num2 = Mathf.Clamp(num2, -1f, 1f);
+		tilt = Mathf.Clamp(tilt, -1f, 1f);
 		myTurn = string.Empty;
 		// A dead zone of 0.2 ignores small tilts. The turn factor is 0.1 at speed 5 or below;
 		// above that it is 100/speed clamped to 0.1..1, so it stays 1 until speed exceeds 100.
-		if (num2 > 0.2f || num2 < -0.2f)
+		if (tilt > 0.2f || tilt < -0.2f)
 		{
-			float num3 = 0.1f;
-			if (((Component)this).rigidbody.velocity.magnitude > 5f)
+			float turnFactor = 0.1f;
+			if (rigidbody.velocity.magnitude > 5f)
 			{
-				num3 = Mathf.Clamp(100f / ((Component)this).rigidbody.velocity.magnitude, 0.1f, 1f);
+				turnFactor = Mathf.Clamp(100f / rigidbody.velocity.magnitude, 0.1f, 1f);
 			}
-			((Component)this).rigidbody.AddRelativeForce(Vector3.right * num2 * turnForce * num3);
-			if (num2 > 0f)
+			rigidbody.AddRelativeForce(Vector3.right * tilt * turnForce * turnFactor);
+			if (tilt > 0f)
 			{
 				myTurn = "left";
 			}
@@ -511,27 +507,26 @@ public class BoarderNEW : MonoBehaviour
 		// pushed forward.
 		if (myAction == "wipeout")
 		{
-			((Component)this).rigidbody.velocity = ((Component)this).rigidbody.velocity.normalized * 10f;
+			rigidbody.velocity = rigidbody.velocity.normalized * 10f;
 		}
 		else
 		{
-			((Component)this).rigidbody.AddRelativeForce(Vector3.forward * forwardForce);
+			rigidbody.AddRelativeForce(Vector3.forward * forwardForce);
 		}
 		// Caps speed at maxVelocity but then restores the original vertical part, so falls are not
 		// capped and the final speed can exceed the limit.
-		if (((Component)this).rigidbody.velocity.magnitude > maxVelocity)
+		if (rigidbody.velocity.magnitude > maxVelocity)
 		{
-			float y = ((Component)this).rigidbody.velocity.y;
-			((Component)this).rigidbody.velocity = ((Component)this).rigidbody.velocity.normalized * maxVelocity;
-			float num4 = y;
-			Vector3 vector = ((Component)this).rigidbody.velocity;
-			vector.y = num4;
-			((Component)this).rigidbody.velocity = vector;
+			float y = rigidbody.velocity.y;
+			rigidbody.velocity = rigidbody.velocity.normalized * maxVelocity;
+			Vector3 vector = rigidbody.velocity;
+			vector.y = y;
+			rigidbody.velocity = vector;
 		}
 		// Braking removes 2% of the speed per step, only while the speed is above 9.
-		if (braking && ((Component)this).rigidbody.velocity.magnitude > 9f)
+		if (braking && rigidbody.velocity.magnitude > 9f)
 		{
-			((Component)this).rigidbody.velocity *= 0.98f;
+			rigidbody.velocity *= 0.98f;
 		}
 	}
 
@@ -539,45 +534,43 @@ public class BoarderNEW : MonoBehaviour
 	{
 		// Fast riders face along their velocity. Slower riders are aligned to the ground under
 		// them by a downward ray cast from 100 units above, hitting only the layers in mask 2048.
-		if (((Component)this).rigidbody.velocity.magnitude > 10f)
+		if (rigidbody.velocity.magnitude > 10f)
 		{
-			((Component)this).transform.forward = ((Component)this).rigidbody.velocity.normalized;
+			transform.forward = rigidbody.velocity.normalized;
 		}
 		else
 		{
 			RaycastHit hitInfo = default(RaycastHit);
-			GameObject gameObject = ((Component)this).gameObject;
-			Vector3 vector = gameObject.transform.position;
-			vector.y += 100f;
-			int num = 2048;
-			if (Physics.Raycast(vector, -Vector3.up, out hitInfo, float.PositiveInfinity, num))
+			Vector3 rayStart = transform.position;
+			rayStart.y += 100f;
+			if (Physics.Raycast(rayStart, -Vector3.up, out hitInfo, float.PositiveInfinity, 2048))
 			{
 				// The old yaw is saved because setting up to the ground normal resets the heading.
 				// The rotation then applies that yaw again, plus or minus 5 degrees while turning.
-				float num2 = ((Component)this).transform.localEulerAngles.y;
-				((Component)this).transform.up = hitInfo.normal;
-				int num3 = 0;
+				float yaw = transform.localEulerAngles.y;
+				transform.up = hitInfo.normal;
+				int turnAngle = 0;
 				if (myTurn == "left")
 				{
-					num3 = 5;
+					turnAngle = 5;
 				}
 				else if (myTurn == "right")
 				{
-					num3 = -5;
+					turnAngle = -5;
 				}
-				((Component)this).transform.Rotate(0f, num2 + (float)num3, 0f);
+				transform.Rotate(0f, yaw + turnAngle, 0f);
 			}
 			// Braking at speeds of 10 or less stops the rider completely.
 			if (braking)
 			{
-				((Component)this).rigidbody.velocity = new Vector3(0f, 0f, 0f);
+				rigidbody.velocity = new Vector3(0f, 0f, 0f);
 			}
 		}
-		if ((bool)myTrail)
+		if (myTrail)
 		{
 			// The trail hides when the rider is off the track and airborne for over 10 steps,
 			// slower than 10, or wiping out.
-			if (mySurface != "Track" && myAirCount > 10 || ((Component)this).rigidbody.velocity.magnitude < 10f || myAction == "wipeout")
+			if (mySurface != "Track" && myAirCount > 10 || rigidbody.velocity.magnitude < 10f || myAction == "wipeout")
 			{
 				myTrail.renderer.enabled = false;
 			}
@@ -586,7 +579,7 @@ public class BoarderNEW : MonoBehaviour
 				myTrail.renderer.enabled = true;
 			}
 		}
-		if ((bool)myShadow)
+		if (myShadow)
 		{
 			// The shadow switches to layer 1 after 50 air steps and stays on layer 8 otherwise.
 			if ((myAction == "inair" || myAction == "grab") && myAirCount > 50)
@@ -606,7 +599,7 @@ public class BoarderNEW : MonoBehaviour
 		// name and restarts the air count.
 		if (mySurface == "Track")
 		{
-			((Component)this).rigidbody.drag = origDrag;
+			rigidbody.drag = origDrag;
 		}
 		if (mySurface != string.Empty)
 		{
@@ -623,7 +616,7 @@ public class BoarderNEW : MonoBehaviour
 
 	public virtual void OnCollisionEnter(Collision collisionInfo)
 	{
-		mySurface = ((UnityEngine.Object)collisionInfo.transform).name;
+		mySurface = collisionInfo.transform.name;
 		if (mySurface == "Edge")
 		{
 			mySurface = string.Empty;
@@ -631,11 +624,11 @@ public class BoarderNEW : MonoBehaviour
 		// The track name is compared case-insensitively here, unlike the other surface checks.
 		if (string.Compare(mySurface, "Track", true) == 0)
 		{
-			((Component)this).rigidbody.drag = origDrag;
+			rigidbody.drag = origDrag;
 		}
 		else
 		{
-			((Component)this).rigidbody.drag = 0f;
+			rigidbody.drag = 0f;
 		}
 	}
 
