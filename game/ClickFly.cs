@@ -83,48 +83,46 @@ public class ClickFly : MonoBehaviour
 		{
 			return;
 		}
-		float axis = Input.GetAxis("Mouse X");
-		float axis2 = Input.GetAxis("Mouse Y");
-		diffX = (int)(axis - (float)lastX);
-		diffY = (int)(axis2 - (float)lastY);
-		((Component)this).transform.Rotate(0f, axis * (float)angleMultiplier * Time.deltaTime, 0f);
-		((Component)this).transform.Rotate((0f - axis2) * (float)angleMultiplier * Time.deltaTime, 0f, 0f);
+		float mouseX = Input.GetAxis("Mouse X");
+		float mouseY = Input.GetAxis("Mouse Y");
+		diffX = (int)(mouseX - lastX);
+		diffY = (int)(mouseY - lastY);
+		transform.Rotate(0f, mouseX * angleMultiplier * Time.deltaTime, 0f);
+		transform.Rotate(-mouseY * angleMultiplier * Time.deltaTime, 0f, 0f);
 		// Roll is zeroed every frame so that repeated yaw and pitch rotations cannot tilt the
 		// horizon.
-		int num = 0;
-		Vector3 localEulerAngles = ((Component)this).transform.localEulerAngles;
-		localEulerAngles.z = num;
-		((Component)this).transform.localEulerAngles = localEulerAngles;
-		int num2 = maxSpeed;
+		Vector3 localEulerAngles = transform.localEulerAngles;
+		localEulerAngles.z = 0;
+		transform.localEulerAngles = localEulerAngles;
 		// Speed grows by thrust each frame up to maxSpeed, or drops down to -maxSpeed. With no
 		// input it loses a tenth per frame, for example 10, then 9, then 8.1.
 		if (Input.GetButton("Fire1") || Input.GetAxis("Vertical") > 0f)
 		{
 			speed += thrust;
-			if (speed > (float)num2)
+			if (speed > maxSpeed)
 			{
-				speed = num2;
+				speed = maxSpeed;
 			}
 		}
 		else if (Input.GetButton("Fire2") || Input.GetAxis("Vertical") < 0f)
 		{
 			speed -= thrust;
-			if (speed < (float)(-num2))
+			if (speed < -maxSpeed)
 			{
-				speed = -num2;
+				speed = -maxSpeed;
 			}
 		}
 		else
 		{
-			speed += (0f - speed) / 10f;
+			speed -= speed / 10f;
 		}
-		Quaternion quaternion = Quaternion.Euler(((Component)this).transform.eulerAngles.x, ((Component)this).transform.eulerAngles.y, ((Component)this).transform.eulerAngles.z);
-		moveDirection = quaternion * Vector3.forward;
+		Quaternion rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z);
+		moveDirection = rotation * Vector3.forward;
 		moveDirection *= speed;
 		moveDirection.y -= gravity * Time.deltaTime;
-		((Component)this).transform.position += quaternion * Vector3.forward * speed * Time.deltaTime;
-		lastX = (int)axis;
-		lastY = (int)axis2;
+		transform.position += rotation * Vector3.forward * speed * Time.deltaTime;
+		lastX = (int)mouseX;
+		lastY = (int)mouseY;
 	}
 
 	public virtual void OnGUI()
