@@ -9,7 +9,7 @@ useGUILayout = false;
 }
 
 public virtual void Start() {
-gameControl = ((GameControl)(UnityEngine.Object.FindObjectOfType(typeof(GameControl))));
+gameControl = (GameControl)FindObjectOfType(typeof(GameControl));
 }
 
 public PickupGUI() {
@@ -18,25 +18,25 @@ myLastScore = "0";
 
 public virtual void Update() {
 if(gameControl.status == 1) {
-((UnityEngine.Behaviour)(((UnityEngine.Component)(this)).guiText)).enabled = true;
+guiText.enabled = true;
 string gui = null;
 // Use alternate mission display options based on game control settings
 if(gameControl.showLetters == true) {
-var missionPickupsConstrained = UnityEngine.Mathf.Clamp(gameControl.missionPickups, 0, ((int)(UnityScript.Lang.Extensions.get_length(gameControl.missionWord))));
+var missionPickupsConstrained = UnityEngine.Mathf.Clamp(gameControl.missionPickups, 0, gameControl.missionWord.Length);
 gui = gameControl.missionWord.Substring(0, missionPickupsConstrained);
 }
 else {
-gui = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, ((object)(gameControl.missionPickups))), " of "), ((object)(gameControl.targetPickups)));
+gui = gameControl.missionPickups + " of " + gameControl.targetPickups;
 }
 // Only refresh if the text changes from last time
 if(myLastScore != gui) {
-((UnityEngine.Component)(this)).guiText.text = gui;
+guiText.text = gui;
 myLastScore = gui;
 }
 }
 else {
-((UnityEngine.Behaviour)(((UnityEngine.Component)(this)).guiText)).enabled = false;
-((UnityEngine.Component)(this)).guiText.text = "";
+guiText.enabled = false;
+guiText.text = "";
 myLastScore = "";
 }
 }

@@ -9,7 +9,7 @@ useGUILayout = false;
 }
 
 public virtual void Start() {
-gameControl = ((GameControl)(UnityEngine.Object.FindObjectOfType(typeof(GameControl))));
+gameControl = (GameControl)FindObjectOfType(typeof(GameControl));
 }
 
 public Score() {
@@ -18,16 +18,16 @@ myLastScore = "0";
 
 public virtual void Update() {
 if(gameControl.status == 1) {
-((UnityEngine.Behaviour)(((UnityEngine.Component)(this)).guiText)).enabled = true;
-string gui = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, ((object)(gameControl.missionScore)));
+guiText.enabled = true;
+string gui = gameControl.missionScore.ToString();
 // Only change the text if it is different
 if(myLastScore != gui) {
-((UnityEngine.Component)(this)).guiText.text = gui;
+guiText.text = gui;
 myLastScore = gui;
 }
 }
 else {
-((UnityEngine.Behaviour)(((UnityEngine.Component)(this)).guiText)).enabled = false;
+guiText.enabled = false;
 }
 }
 

@@ -16,8 +16,4 @@ namespace UnityScript.Lang {
 			return m.Success && float.TryParse(m.Value.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0f;
 		}
 	}
-
-	public static class Extensions {
-		public static int get_length(string value) { return value.Length; }
-	}
 }
