@@ -141,12 +141,12 @@ public class AllInOneGUI : MonoBehaviour
 		// Truncates rather than rounds to one decimal: 12.37 becomes 12.3. A whole value such as
 		// 12.04 becomes 12, which prints with no decimal, so .0 is appended to keep the format
 		// fixed.
-		float nowTime = Mathf.Floor(whichTime * 10) / 10;
+		float truncatedTime = Mathf.Floor(whichTime * 10) / 10;
 
-		if (nowTime == Mathf.Floor(nowTime))
-			thisTime = "" + nowTime + ".0";
+		if (truncatedTime == Mathf.Floor(truncatedTime))
+			thisTime = "" + truncatedTime + ".0";
 		else
-			thisTime = "" + nowTime;
+			thisTime = "" + truncatedTime;
 			
 
 		return thisTime;

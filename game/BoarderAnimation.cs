@@ -25,7 +25,7 @@ public class BoarderAnimation : MonoBehaviour
 	/// Counts down while in the air; it is set to 5 during a grab so the generic air poses wait a
 	/// few frames after the grab ends.
 	/// </summary>
-	private int preGrabCount;
+	private int postGrabDelay;
 
 	public virtual void Start()
 	{
@@ -97,24 +97,24 @@ public class BoarderAnimation : MonoBehaviour
 		}
 		if (myBoarder.myAction == "inair")
 		{
-			preGrabCount--;
+			postGrabDelay--;
 			if (myBoarder.myActionLast == "grab")
 			{
 				animation.CrossFade("inair_up", 0.5f);
-				preGrabCount = 5;
+				postGrabDelay = 5;
 				return;
 			}
-			if (preGrabCount <= 0)
+			if (postGrabDelay <= 0)
 			{
 				// Rising faster than 5 or falling faster than 10 units per second, after more than
 				// 30 air steps, picks the up or down air pose; otherwise the neutral air pose is
 				// used.
-				if (((Component)myBoarder).rigidbody.velocity.y > 5 && myBoarder.myAirCount > 30)
+				if (myBoarder.rigidbody.velocity.y > 5 && myBoarder.myAirCount > 30)
 				{
 					animation.CrossFade("inair_up", 0.5f);
 					return;
 				}
-				if (((Component)myBoarder).rigidbody.velocity.y < -10 && myBoarder.myAirCount > 30)
+				if (myBoarder.rigidbody.velocity.y < -10 && myBoarder.myAirCount > 30)
 				{
 					animation.CrossFade("inair_down", 0.5f);
 					return;

@@ -53,12 +53,12 @@ public class Clock : MonoBehaviour
 	{
 		string ret = "0.0" ;
 
-		float bigNumber = Mathf.Floor(whichTime*10.0f) / 10.0f ;
+		float truncatedTime = Mathf.Floor(whichTime*10.0f) / 10.0f ;
 		
-		if(bigNumber == Mathf.Floor(bigNumber))
-			ret = string.Empty + bigNumber + ".0" ;
+		if(truncatedTime == Mathf.Floor(truncatedTime))
+			ret = string.Empty + truncatedTime + ".0" ;
 		else 
-			ret = string.Empty + bigNumber ;
+			ret = string.Empty + truncatedTime ;
 		
 		return ret ;
 	}	

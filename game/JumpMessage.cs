@@ -38,14 +38,14 @@ public class JumpMessage : MonoBehaviour
 
 		if(gameControl.android && !gameControl.pro) 
 		{		// Move down 55 pixels if watermarked
-			var offset = Screen.height / 320.0f ;
+			var screenScale = Screen.height / 320.0f ;
 			Vector2 pixelOffset = guiText.pixelOffset ;
-			pixelOffset.y = pixelOffset.y - 55 * offset ;
+			pixelOffset.y = pixelOffset.y - 55 * screenScale ;
 			guiText.pixelOffset = pixelOffset ;
 			if(jumpBaseGUI) 
 			{
 				Rect baseInset = jumpBaseGUI.pixelInset ;
-				baseInset.y = baseInset.y - 55 * offset ;
+				baseInset.y = baseInset.y - 55 * screenScale ;
 				jumpBaseGUI.pixelInset = baseInset ;
 			}
 		}
@@ -58,17 +58,15 @@ public class JumpMessage : MonoBehaviour
 		if(gameControl.status == 1) 
 		{
 			guiText.enabled = true ;										// Show it
-			string s = null ;
-			
-			s = boarder.jumpMessage ;
+			string message = boarder.jumpMessage ;
 			if(gameControl.hintCounter > 0) 								// in tutorial show hint
-				s = gameControl.hintMessage ;
+				message = gameControl.hintMessage ;
 
-			if(myLastText != s) 
+			if(myLastText != message) 
 			{
 				sameTimer = Time.time ;
-				guiText.text = s.ToUpper() ;
-				myLastText = s ;
+				guiText.text = message.ToUpper() ;
+				myLastText = message ;
 			}
 			else 
 			{

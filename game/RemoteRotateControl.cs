@@ -60,22 +60,22 @@ public class RemoteRotateControl : MonoBehaviour {
 	/// </summary>
 	public virtual int GetRotateID () {
 		inputID = 10;
-		var dist = new Vector3(0, 0, 0);
-		var centerDist = new Vector3(0, 1f, 0);
-		float centerAngle = 0;
+		var touchOffset = new Vector3(0, 0, 0);
+		var up = new Vector3(0, 1f, 0);
+		float angle = 0;
 		foreach (Touch touch in Input.touches) {
 			if (gui.HitTest(touch.position)) {
-				dist = new Vector3(touch.position.x - guiCenter.x, touch.position.y - guiCenter.y, 0);
-				centerAngle = Vector3.Angle(dist, centerDist);
-				if (!(centerAngle >= 45)) {
+				touchOffset = new Vector3(touch.position.x - guiCenter.x, touch.position.y - guiCenter.y, 0);
+				angle = Vector3.Angle(touchOffset, up);
+				if (angle < 45) {
 					inputID = 0;
 				}
 				else {
-					if (!(centerAngle <= 135)) {
+					if (angle > 135) {
 						inputID = 1;
 					}
 					else {
-						if (!(touch.position.x <= guiCenter.x)) {
+						if (touch.position.x > guiCenter.x) {
 							inputID = 2;
 						}
 						else {
@@ -94,7 +94,7 @@ public class RemoteRotateControl : MonoBehaviour {
 		guiTexture.enabled = true;
 		// Uses the same fade as the grab pad: +0.066 per frame, capped at targetAlpha.
 		guiAlpha += 0.066f;
-		if (!(guiAlpha <= targetAlpha)) {
+		if (guiAlpha > targetAlpha) {
 			guiAlpha = targetAlpha;
 		}
 		baseID = 4;
@@ -103,10 +103,10 @@ public class RemoteRotateControl : MonoBehaviour {
 		gui.color = color;
 		// Code 10 shows the idle texture at index 4, so textures needs at least five entries.
 		if (inputID == 10) {
-			gui.texture = (Texture)textures[baseID];
+			gui.texture = textures[baseID];
 		}
 		else {
-			gui.texture = (Texture)textures[inputID];
+			gui.texture = textures[inputID];
 		}
 	}
 	

@@ -98,18 +98,18 @@ public class RotateControl : MonoBehaviour
 	{
 		inputID = 10;
 		
-		Vector3 vec;
-		Vector3 cen = new Vector3(0,1,0);
+		Vector3 touchOffset;
+		Vector3 up = new Vector3(0,1,0);
 		float angle = 0;
 		
 		// Every touch inside the pad overwrites inputID, so the last one listed wins; with none it
 		// stays 10.
 		foreach(Touch touch in Input.touches) {
 			if (gui.HitTest(touch.position)) {
-				vec = new Vector3(touch.position.x-guiCenter.x, touch.position.y-guiCenter.y, 0);
+				touchOffset = new Vector3(touch.position.x-guiCenter.x, touch.position.y-guiCenter.y, 0);
 				// Angle from straight up, 0 to 180: under 45 is up, over 135 is down, and anything
 				// between is split into right or left by x.
-				angle = Vector3.Angle(vec, cen);
+				angle = Vector3.Angle(touchOffset, up);
 				
 				if (angle < 45) {
 					inputID = 0;					
