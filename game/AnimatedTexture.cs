@@ -38,14 +38,14 @@ public class AnimatedTexture : MonoBehaviour
         // repeat when exhausting all frames
         myIndex = myIndex % (uvAnimationTileX * uvAnimationTileY);
         // Size of every tile
-        mySize = new Vector2((float)1.0 / uvAnimationTileX, (float)1.0 / uvAnimationTileY);
+        mySize = new Vector2(1.0f / uvAnimationTileX, 1.0f / uvAnimationTileY);
         // split into horizontal and vertical index
         uIndex = myIndex % uvAnimationTileX;
         // With a 4x3 grid and index 6, u is 2 and v is 1, giving an offset of (0.5, 0.333).
         vIndex = myIndex / uvAnimationTileX;
         // build offset
         // v coordinate is the bottom of the image in opengl so we need to invert.
-        offset = new Vector2((uIndex * mySize.x), (1.0f) - mySize.y - (vIndex * mySize.y));
+        offset = new Vector2((uIndex * mySize.x), 1.0f - mySize.y - (vIndex * mySize.y));
         renderer.material.SetTextureOffset("_MainTex", offset);
         renderer.material.SetTextureScale("_MainTex", mySize);
     }

@@ -77,16 +77,15 @@ public class FadeInOut : MonoBehaviour
 	public virtual void OnGUI()
 	{
 		GUI.matrix = scaledMatrix;
-		float num = alpha;
 		Color color = GUI.color;
-		color.a = num;
+		color.a = alpha;
 		GUI.color = color;
 		GUI.depth = drawDepth;
 		if (status == 1)
 		{
 			// Alpha changes by fadeSpeed*0.1 per OnGUI call, which is 0.03 by default, so going
 			// from 0 to 1 takes about 34 calls.
-			alpha += (float)fadeDir * fadeSpeed * 0.1f;
+			alpha += fadeDir * fadeSpeed * 0.1f;
 			alpha = Mathf.Clamp01(alpha);
 			// The texture extends past the 480x320 area on every side to cover the offset margins.
 			GUI.DrawTexture(new Rect(-50f, -20f, 580f, 360f), fadeOutTexture);

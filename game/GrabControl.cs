@@ -91,13 +91,10 @@ public class GrabControl : MonoBehaviour
 		// scaling.
 		gui.pixelInset = origRect;
 		
-		float width;
-
 		// Scales against a 480-pixel-wide layout: on a 960-wide screen a 64-pixel button becomes
 		// 128.
-		width = origRect.width * (Screen.width / 480f);
 		Rect inset = gui.pixelInset;
-		inset.width = width;
+		inset.width = origRect.width * (Screen.width / 480f);
 		inset.height = origRect.height * (Screen.width / 480f);	// scale it to screen proportions
 
 		if (Screen.height > 640){					// ipads

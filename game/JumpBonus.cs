@@ -183,7 +183,7 @@ public class JumpBonus : MonoBehaviour
 		inset.width 		+= (targetWidth-inset.width)/4;
 		inset.height 		+= (targetHeight-inset.height)/4;
 	
-		inset.x 			= origPos.x - (inset.width-targetWidth)/1;
+		inset.x 			= origPos.x - (inset.width-targetWidth);
 		inset.y 			= origPos.y - (inset.height-targetHeight)/2;
 		guiTexture.pixelInset = inset;
 	}

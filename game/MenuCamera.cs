@@ -50,8 +50,7 @@ public class MenuCamera : MonoBehaviour {
 
 		if(lastTargetID!=targetID) changeTime=Time.realtimeSinceStartup;
 
-		Quaternion oldRotate;
-		oldRotate=transform.rotation;
+		Quaternion oldRotate=transform.rotation;
 
 		float inputY = -Input.acceleration.y;
 		float inputX = Input.acceleration.x;

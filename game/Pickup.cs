@@ -153,9 +153,7 @@ public class Pickup : MonoBehaviour {
     	gameControl.PlayAudioClipPitch(audioPickup, 0.5f, 1);
 
 		if (explosion) {
-			Explosion explode		= null;
-
-			explode					= (Explosion)Instantiate(explosion, transform.position + new Vector3(0, 2, 0), Quaternion.identity);	
+			Explosion explode		= (Explosion)Instantiate(explosion, transform.position + new Vector3(0, 2, 0), Quaternion.identity);	
 			explode.followObject	= myPlayer;
 		}
 		

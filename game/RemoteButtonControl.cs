@@ -78,7 +78,7 @@ public class RemoteButtonControl : MonoBehaviour {
 		GetID();
 		// buttonID indexes textures, so the array needs an entry for every ID RemoteControl can
 		// set, 0 and 1.
-		gui.texture = (Texture)textures[remoteControl.buttonID];
+		gui.texture = textures[remoteControl.buttonID];
 		remoteControl.buttonState = inputID;
 		if (inputID == 0) {
 			var color = gui.color;

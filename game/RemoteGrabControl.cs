@@ -58,14 +58,14 @@ public class RemoteGrabControl : MonoBehaviour {
 	/// <summary>
 	/// Left-below gives 2, left-above 0, right-below 3 and right-above 1. When no touch hits, the
 	/// result is 10, and when several touches hit, the last one wins. A touch exactly on the center
-	/// goes to the &gt;= branches and counts as right-above, 1.
+	/// counts as right-above, 1.
 	/// </summary>
 	public virtual int GetGrabID () {
 		inputID = 10;
 		foreach (Touch touch in Input.touches) {
 			if (gui.HitTest(touch.position)) {
-				if (!(touch.position.x >= guiCenter.x)) {
-					if (!(touch.position.y >= guiCenter.y)) {
+				if (touch.position.x < guiCenter.x) {
+					if (touch.position.y < guiCenter.y) {
 						inputID = 2;
 					}
 					else {
@@ -73,7 +73,7 @@ public class RemoteGrabControl : MonoBehaviour {
 					}
 				}
 				else {
-					if (!(touch.position.y >= guiCenter.y)) {
+					if (touch.position.y < guiCenter.y) {
 						inputID = 3;
 					}
 					else {
@@ -92,7 +92,7 @@ public class RemoteGrabControl : MonoBehaviour {
 		// Alpha rises by 0.066 per frame and is capped at targetAlpha; starting from 0 with a
 		// target of 0.5, it reaches 0.462 after seven frames and is capped on the eighth.
 		guiAlpha += 0.066f;
-		if (!(guiAlpha <= targetAlpha)) {
+		if (guiAlpha > targetAlpha) {
 			guiAlpha = targetAlpha;
 		}
 		baseID = 4;
@@ -101,10 +101,10 @@ public class RemoteGrabControl : MonoBehaviour {
 		gui.color = color;
 		// textures needs at least five entries: 0 to 3 for the quadrants and 4 for the idle pad.
 		if (inputID == 10) {
-			gui.texture = (Texture)textures[baseID];
+			gui.texture = textures[baseID];
 		}
 		else {
-			gui.texture = (Texture)textures[inputID];
+			gui.texture = textures[inputID];
 		}
 	}
 	
