@@ -173,27 +173,27 @@ public class MenuControl : MonoBehaviour {
 		selectNextRect = new Rect(360, 240, 100, 60);
 		selectLockRect = new Rect(360, 240, 100, 60);
 		
-		if(((float)Screen.width/(float)Screen.height) > (480.0f/320.0f)) {	
-			screenScale = (Screen.height/320.0f);
+		if(((float)Screen.width/Screen.height) > ((float)screenWidth/screenHeight)) {	
+			screenScale = ((float)Screen.height/screenHeight);
 			offsetHeight = 0;	
-			offsetWidth = (Screen.width-(480*screenScale))*0.5f;
+			offsetWidth = (Screen.width-(screenWidth*screenScale))*0.5f;
 		} else {
-			screenScale = (Screen.width/480.0f);
+			screenScale = ((float)Screen.width/screenWidth);
 			offsetWidth = 0;	
-			offsetHeight = (Screen.height-(320*screenScale))*0.5f;
+			offsetHeight = (Screen.height-(screenHeight*screenScale))*0.5f;
 		}
 		
-		titleRect.x = titleRect.x-(offsetWidth/screenScale)*1.0f;
-		button1Rect.x = button1Rect.x-(offsetWidth/screenScale)*1.0f;
-		button2Rect.x = button2Rect.x-(offsetWidth/screenScale)*1.0f;
-		button3Rect.x = button3Rect.x-(offsetWidth/screenScale)*1.0f;
-		button4Rect.x = button4Rect.x-(offsetWidth/screenScale)*1.0f;
-		button5Rect.x = button5Rect.x-(offsetWidth/screenScale)*1.0f;
+		titleRect.x = titleRect.x-(offsetWidth/screenScale);
+		button1Rect.x = button1Rect.x-(offsetWidth/screenScale);
+		button2Rect.x = button2Rect.x-(offsetWidth/screenScale);
+		button3Rect.x = button3Rect.x-(offsetWidth/screenScale);
+		button4Rect.x = button4Rect.x-(offsetWidth/screenScale);
+		button5Rect.x = button5Rect.x-(offsetWidth/screenScale);
 
 		scaledMatrix.SetTRS(new Vector3(offsetWidth, offsetHeight, 0),Quaternion.identity,new Vector3(screenScale,screenScale,screenScale));
-		selectTokensRect = new Rect(((float)screenWidth * 0.5f)-120,((float)screenHeight*0.5f)-90-30,240,40);	
-		selectCostRect = new Rect(((float)screenWidth * 0.5f)-120,((float)screenHeight*0.5f)+50-30,240,40);	
-		selectLockRect = new Rect(((float)screenWidth * 0.5f)-50,((float)screenHeight*0.5f)-50-30,100,100);	
+		selectTokensRect = new Rect((screenWidth * 0.5f)-120,(screenHeight*0.5f)-90-30,240,40);	
+		selectCostRect = new Rect((screenWidth * 0.5f)-120,(screenHeight*0.5f)+50-30,240,40);	
+		selectLockRect = new Rect((screenWidth * 0.5f)-50,(screenHeight*0.5f)-50-30,100,100);	
 
 	
 		if(gameControl.inappPurchase == false && gameControl.pro == false) {
@@ -581,7 +581,7 @@ public class MenuControl : MonoBehaviour {
 		
 		
 		
-		Rect previewRotateRect = new Rect(screenWidth-60, 135, 55, 55);
+		Rect gameCenterButtonRect = new Rect(screenWidth-60, 135, 55, 55);
 		string labelString = null;
 		
 		if(Input.GetMouseButton(0)) {
@@ -637,7 +637,7 @@ public class MenuControl : MonoBehaviour {
 				
 			if(gameControl.loginState != "disabled") {
 				maxID++;
-				tempRect = AddRect(previewRotateRect, fromRightRect);
+				tempRect = AddRect(gameCenterButtonRect, fromRightRect);
 				if(pulse && activeID == maxID) tempRect = AddRect(tempRect,activeRect);
 				if(GUI.Button(tempRect,  gameCenterGUI[gcState], "label") || (activeID == maxID && Pressed("action0"))) {
 					gameControl.ShowScoreboard();
@@ -1603,7 +1603,7 @@ public class MenuControl : MonoBehaviour {
 			
 			case "boards":
  				maxID = 3;
-			  int buySet = -1;
+			  int boardUpsellBadge = -1;
 			  if(gameControl.android == false && gameControl.mac == false) if(GUI.Button(AddRect(new Rect(screenWidth-(95+45), 5, 150, 52), fromRightRect), appStoreGUI, "label")) {		
 					GetApp(boardID);
 					buttonPressed();
@@ -1629,7 +1629,7 @@ public class MenuControl : MonoBehaviour {
 					
 					GUI.Label(AddRect(button5Rect,fromLeftRect), "locked", lockedButton);
 				} else if(boardID > 12 && gameControl.inappPurchase == true) {
-					buySet = 5;
+					boardUpsellBadge = 5;
 
 					GUI.DrawTexture(matteRect, matteGUI);	
 					GUI.Label(AddRect(new Rect((screenWidth*0.5f)-220,20,400,40), fromTopRect), "GET THE EXPANSION\nPACK TO UNLOCK!", textStyle);
@@ -1640,7 +1640,7 @@ public class MenuControl : MonoBehaviour {
 						buttonPressed();
 					}
 				} else if(boardID > 12 && gameControl.inappPurchase == false) {
-					buySet = 5;
+					boardUpsellBadge = 5;
 					GUI.DrawTexture(matteRect, matteGUI);	
 					GUI.Label(AddRect(new Rect((screenWidth*0.5f)-80,100,400,40), fromTopRect), "GET THE PRO\nVERSION TO UNLOCK!", textStyle);
 				
@@ -1668,7 +1668,7 @@ public class MenuControl : MonoBehaviour {
 					} else {
 						GUI.Label(AddRect(button5Rect, fromLeftRect), "locked", lockedButton);
 						
-						if(gameControl.storeStatus == "ready") buySet = 6;
+						if(gameControl.storeStatus == "ready") boardUpsellBadge = 6;
 					}
 				}
 				
@@ -1722,7 +1722,7 @@ public class MenuControl : MonoBehaviour {
 				if(pulse && activeID == 2) tempRect = AddRect(tempRect,activeRect);
 				if(gameControl.lite) {
 					if(GUI.Button(tempRect, upsellBadges[1], "label") || (activeID == 2 && Pressed("action0"))) GetFull();
-				} else if(buySet != -1) if(GUI.Button(tempRect, upsellBadges[buySet], "label") || (activeID == 2 && Pressed("action0"))) {
+				} else if(boardUpsellBadge != -1) if(GUI.Button(tempRect, upsellBadges[boardUpsellBadge], "label") || (activeID == 2 && Pressed("action0"))) {
 					if(gameControl.inappPurchase == false) GetFull(); else {
 						gameControl.previewBoard(gameControl.activeBoard);
 						gameControl.menu = "specials";
@@ -1734,7 +1734,7 @@ public class MenuControl : MonoBehaviour {
 			case "outfits":
  				maxID = 3;
 			  
-			  int buySet2 = -1;
+			  int outfitUpsellBadge = -1;
 			  if(gameControl.android == false && gameControl.mac == false) if(GUI.Button(AddRect(new Rect(screenWidth-(95+45), 5, 150, 52), fromRightRect), appStoreGUI, "label")) {		
 					GetApp(outfitID);
 					buttonPressed();
@@ -1758,7 +1758,7 @@ public class MenuControl : MonoBehaviour {
 					
 					GUI.Label(AddRect(button5Rect,fromLeftRect), "locked", lockedButton);
 				} else if(outfitID > 12 && gameControl.inappPurchase == true) {
-					buySet2 = 5;
+					outfitUpsellBadge = 5;
 					GUI.DrawTexture(matteRect, matteGUI);	
 					GUI.Label(AddRect(new Rect((screenWidth*0.5f)-220,20,400,40), fromTopRect), "GET THE EXPANSION\nPACK TO UNLOCK!", textStyle);
 									
@@ -1768,7 +1768,7 @@ public class MenuControl : MonoBehaviour {
 						buttonPressed();
 					}
 				} else if(outfitID > 12 && gameControl.inappPurchase == false) {
-					buySet2 = 5;
+					outfitUpsellBadge = 5;
 					GUI.DrawTexture(matteRect, matteGUI);	
 					GUI.Label(AddRect(new Rect((screenWidth*0.5f)-80,100,400,40), fromTopRect), "GET THE PRO\nVERSION TO UNLOCK!", textStyle);
 				
@@ -1794,7 +1794,7 @@ public class MenuControl : MonoBehaviour {
 						}
 					} else {
 						GUI.Label(AddRect(button5Rect, fromLeftRect), "locked", lockedButton);
-						if(gameControl.storeStatus == "ready") buySet2 = 6;
+						if(gameControl.storeStatus == "ready") outfitUpsellBadge = 6;
 					}
 				}
 				
@@ -1843,7 +1843,7 @@ public class MenuControl : MonoBehaviour {
 				}				
 				tempRect = AddRect(new Rect(10,60,100,100), fromLeftRect);
 				if(pulse && activeID == 2) tempRect = AddRect(tempRect,activeRect);
-				if(buySet2 != -1) if(GUI.Button(tempRect, upsellBadges[buySet2], "label") || (activeID == 2 && Pressed("action0"))) {
+				if(outfitUpsellBadge != -1) if(GUI.Button(tempRect, upsellBadges[outfitUpsellBadge], "label") || (activeID == 2 && Pressed("action0"))) {
 					gameControl.previewOutfit(gameControl.activeOutfit);
 					if(gameControl.inappPurchase == false) GetFull(); else gameControl.menu = "specials";
 					buttonPressed();
@@ -2046,7 +2046,7 @@ public class MenuControl : MonoBehaviour {
 						isTouching = true;
 						if(!lastIsTouching) sideSwipe = 0;
 						else {
-							scrollSpeed = (sideSwipe/screenScale)*1;
+							scrollSpeed = (sideSwipe/screenScale);
 							missionXoffset = Mathf.Clamp(missionXoffset+scrollSpeed,-1050,90);
 						}
 				    } else {
@@ -2077,7 +2077,7 @@ public class MenuControl : MonoBehaviour {
 					if(missionXtarget > -900) if(GUI.Button(AddRect(new Rect(screenWidth-50,screenHeight-74,50,50), fromRightRect), Resources.Load("arrowRight"+platformSuffix) as Texture2D, "label") ||  (activeID != 0 && Pressed("scrollRight"))) MissionScreen(1);
 					
 					setNum = (int)(-missionXtarget/480.0f);
-					GUI.Label(new Rect(((float)screenWidth*0.5f)-0, screenHeight-68, 65,35), dotsGUI[setNum]);
+					GUI.Label(new Rect((screenWidth*0.5f), screenHeight-68, 65,35), dotsGUI[setNum]);
 				} else {
 					missionXoffset = 0;
 					scrollSpeed = 0;
@@ -2095,7 +2095,7 @@ public class MenuControl : MonoBehaviour {
 				}
 				
 				Rect missionButtonRect = new Rect(0,0,0,0);
-				Rect missionButtonDrawRect = new Rect(0,0,0,0);
+				Rect missionStarsRect = new Rect(0,0,0,0);
 				Vector2 buttonStartPosition = new Vector2();
 				int missionStars = 0;
 				for(int i = 0; i < gameControl.missions.Length; i++) {
@@ -2124,10 +2124,10 @@ public class MenuControl : MonoBehaviour {
 					tempRect = AddRect(missionButtonRect,fromRightRect);
 					if(pulse && activeID == selectID) tempRect = AddRect(tempRect,activeRect);
 					if(missionButtonRect.x > -150 && missionButtonRect.x < 600) {
-						missionButtonDrawRect = AddRect(missionButtonRect,new Rect(10,67,-20,-56));
+						missionStarsRect = AddRect(missionButtonRect,new Rect(10,67,-20,-56));
 						missionStars = gameControl.medals[i];
 				
-						GUI.DrawTexture(AddRect(missionButtonDrawRect,fromRightRect), starGUI[missionStars]);
+						GUI.DrawTexture(AddRect(missionStarsRect,fromRightRect), starGUI[missionStars]);
 						if(gameControl.missions[i] == 0 && gameControl.demo == false) GUI.Button(AddRect(missionButtonRect,fromRightRect), string.Empty+(i+1), missionLocked); else {
 							maxID = selectID+1;
 							if((GUI.Button(tempRect, string.Empty+(i+1), missionButton) &&  Mathf.Abs(scrollSpeed) < 3) || (activeID == selectID && Pressed("action0"))) {
@@ -2252,8 +2252,7 @@ public class MenuControl : MonoBehaviour {
 		else if(gameControl.menu == "clear") {
 			GUI.Label(AddRect(new Rect(40,65,400,200), fromTopRect), string.Empty, boxStyle); 				
 			GUI.Label(AddRect(new Rect(70,90,64,64), fromTopRect), warningGUI);		
-			string labelString2 = "are you sure you want\n to clear this save slot"; 
-			GUI.Label(AddRect(new Rect(140,70,240,100), fromTopRect), labelString2, textStyle);
+			GUI.Label(AddRect(new Rect(140,70,240,100), fromTopRect), "are you sure you want\n to clear this save slot", textStyle);
 					
 			if(GUI.Button(AddRect(new Rect(260,170,95,60), fromTopRect), "yes", customButton)) {
 				gameControl.resetAll();
