@@ -147,7 +147,7 @@ public class Boarder : MonoBehaviour {
 	/// <summary>
 	/// Grind steps on the current rail piece. Reaching exactly 20 adds one to the multiplier.
 	/// </summary>
-	private int grindMult = 0;
+	private int grindCount = 0;
 	
 	private Skidmarks skidmarks;
 	private int lastTrailIndex = -1;
@@ -384,7 +384,7 @@ public class Boarder : MonoBehaviour {
 		spinTime = 0;
 		
 		jumpScore = 0;
-		grindMult = 0;
+		grindCount = 0;
 		grindTransform = this.transform;
 		myGrab = "";
 		myGrabLast = "";
@@ -471,10 +471,6 @@ public class Boarder : MonoBehaviour {
 		// Runs first so every branch below sees this frame's surface.
 		CheckGround();
 
-		RaycastHit hit = new RaycastHit();
-		GameObject boarderObject = this.gameObject;
-		Vector3 boarderPos = boarderObject.transform.position;
-		
 		// Status 0 keeps the board silent and freezes all state changes.
 		if (gameControl.status == 0) {
 			audio.volume = 0;
@@ -502,8 +498,6 @@ public class Boarder : MonoBehaviour {
 			
 			
 			
-			
-			bool wasInAir = false;
 			
 			// Stays here, easing the model back, until FixedUpdate has counted myWipeCount below
 			// zero.
@@ -673,7 +667,6 @@ public class Boarder : MonoBehaviour {
 				else {
 					if (squatCounter > 15){
 						rigidbody.AddRelativeForce(Vector3.up * 250, ForceMode.Acceleration);
-						wasInAir = true;
 						myAction = "inair";
 						mySurface = "";
 						myAirCount = 20;
@@ -808,7 +801,7 @@ public class Boarder : MonoBehaviour {
 			// Places the rider on the rail's forward line at its current distance along the rail
 			// from its origin, points it along the rail while keeping its speed, then lifts it 1.3 units.
 			float distPath = Vector3.Dot(this.transform.position - grindTransform.position, grindTransform.forward);
-			this.transform.position = grindTransform.position + (grindTransform.forward * (distPath * 1));
+			this.transform.position = grindTransform.position + (grindTransform.forward * distPath);
 			this.transform.forward = grindVector;
 			this.rigidbody.velocity = grindVector * this.rigidbody.velocity.magnitude;
 			this.transform.position = this.transform.position + (this.transform.up * 1.3f);
@@ -856,12 +849,12 @@ public class Boarder : MonoBehaviour {
 				jumpScore += 1;
 			} else if (myAction == "grab") jumpScore += 5;
 			else if (myAction == "grind") {
-				grindMult++;
+				grindCount++;
 				jumpScore += 5;
 				
-				// Fires once per rail piece, because AdjustGrind resets grindMult when the rail
+				// Fires once per rail piece, because AdjustGrind resets grindCount when the rail
 				// changes.
-				if (grindMult == 20) {
+				if (grindCount == 20) {
 					myGrabMult++;
 				}
 			}
@@ -929,12 +922,12 @@ public class Boarder : MonoBehaviour {
 	/// </summary>
 	public void AdjustAngle () {
 		
-		float tilting = 0;
-		if (rigidbody.velocity.magnitude < 5) tilting = transform.eulerAngles.x;
+		float pitch = 0;
+		if (rigidbody.velocity.magnitude < 5) pitch = transform.eulerAngles.x;
 		transform.forward = rigidbody.velocity.normalized;
 		
 		
-		if (tilting != 0) {
+		if (pitch != 0) {
 			Vector3 temp = transform.eulerAngles;
 			temp.x = 0;
 			transform.eulerAngles = temp;
@@ -965,12 +958,8 @@ public class Boarder : MonoBehaviour {
 				
 				// here's the skid marks!
 				GameObject tPos = myTrail[0];
-				float tempDistance = 1000;
 				GameObject nPos = myTrail[1];
-				float tempNDistance = -1000;
 				
-				Transform myT = this.gameObject.transform;
-				Vector3 tailPos;
 				Vector3 nosePos = nPos.transform.position;
 				Vector3 tailPosition = tPos.transform.position;
 				
@@ -987,13 +976,13 @@ public class Boarder : MonoBehaviour {
 				
 				// skid marks!
 				
-				float tempIntensity = (rigidbody.velocity.magnitude / maxVelocity) * 1;
+				float tempIntensity = rigidbody.velocity.magnitude / maxVelocity;
 				
 				
 				
 				// The returned index is passed back on the next frame to chain segments into one
 				// strip.
-				lastTrailIndex = skidmarks.AddSkidMark2(this.gameObject.transform.position, this.gameObject.transform.up, tempIntensity, lastTrailIndex,nosePos,tailPosition);
+				lastTrailIndex = skidmarks.AddSkidMark2(transform.position, transform.up, tempIntensity, lastTrailIndex,nosePos,tailPosition);
 				skidmarks.UpdateMesh();			
 				
 			}
@@ -1049,7 +1038,7 @@ public class Boarder : MonoBehaviour {
 		// do not re-center the rider every frame.
 		if (grindTransform.position != newTransform.position) {
 			//	Prevent some steering because of force and not velocity
-			grindMult = 0;
+			grindCount = 0;
 			grindTransform = newTransform;
 			grindVector = newTransform.forward;
 			
@@ -1057,7 +1046,7 @@ public class Boarder : MonoBehaviour {
 			this.rigidbody.velocity = grindVector * this.rigidbody.velocity.magnitude;
 			
 			float distPath = Vector3.Distance(this.transform.position, grindTransform.position);
-			this.transform.position = grindTransform.position + (grindTransform.forward * (distPath * 1));
+			this.transform.position = grindTransform.position + (grindTransform.forward * distPath);
 			
 			this.transform.position = this.transform.position + (this.transform.up * 0.9f);
 		}
