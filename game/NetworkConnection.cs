@@ -21,7 +21,7 @@ public class NetworkConnection : MonoBehaviour
 	private string ip = "0.0.0.0";
 	//broadcast address used to announce the server
 	public string ip_broadcast = "255.255.255.255";
-	private string server_name = string.Empty;
+	private string serverAddress = string.Empty;
 	
 	public static string status = "off";
 	public static string networkMessage = "Network idle.";
@@ -52,7 +52,7 @@ public class NetworkConnection : MonoBehaviour
 	//############
 	public void LoadClient ()
 	{
-		// Start UDPS client (the controller)
+		// Start UDP client (the controller)
 		networkMessage = "Looking for Game to control.";
 		connected = false;
 		client = new UdpClient(Convert.ToInt32(port));
@@ -64,16 +64,16 @@ public class NetworkConnection : MonoBehaviour
 	public void start_client()
 	{
 		//wait for the host's broadcast
-		Boolean point=true;
+		bool listening=true;
 		try
 		{
-			while (point == true)
+			while (listening)
 			{
 				Byte[] receiveBytes = client.Receive(ref receivePoint);
-				ASCIIEncoding asen = new ASCIIEncoding();
-				server_name = asen.GetString(receiveBytes);
+				ASCIIEncoding ascii = new ASCIIEncoding();
+				serverAddress = ascii.GetString(receiveBytes);
 				if (connected == true){
-					server_name = string.Empty;
+					serverAddress = string.Empty;
 					client.Close();
 					break;
 				}
@@ -94,8 +94,8 @@ public class NetworkConnection : MonoBehaviour
 		{				
 			while (true)
 			{
-				ASCIIEncoding asen = new ASCIIEncoding();
-				Byte[] sendBytes = asen.GetBytes(ip);
+				ASCIIEncoding ascii = new ASCIIEncoding();
+				Byte[] sendBytes = ascii.GetBytes(ip);
 				server.Send(sendBytes,sendBytes.Length,ip_broadcast,Convert.ToInt32(port));
 				System.Threading.Thread.Sleep(100);
 			}
@@ -115,7 +115,7 @@ public class NetworkConnection : MonoBehaviour
 	public void stop_finding()
 	{
 		//close the client
-		server_name = string.Empty;
+		serverAddress = string.Empty;
 		client.Close();
 		status="off";
 		networkMessage="Stopped looking for Games to control.";
@@ -138,13 +138,13 @@ public class NetworkConnection : MonoBehaviour
 		case "idle":
 			if (networkMode =="screen"){
 				Network.InitializeServer(32,listenPort,true);
-				string myIP = Network.player.ipAddress.ToString();
+				string myIP = Network.player.ipAddress;
 				ip = myIP;
 				server = new UdpClient(Convert.ToInt32(port));
 				server.EnableBroadcast = true;
 				receivePoint = new IPEndPoint(IPAddress.Parse(myIP),Convert.ToInt32(port));
-				Thread receiveThread = new Thread(new ThreadStart(start_server));
-				receiveThread.Start();
+				Thread broadcastThread = new Thread(new ThreadStart(start_server));
+				broadcastThread.Start();
 				status="screen";
 				networkMessage="Looking for remote control.";
 			}else{
@@ -164,10 +164,10 @@ public class NetworkConnection : MonoBehaviour
 			
 		case "findScreen":
 
-			if (server_name != string.Empty) {
+			if (serverAddress != string.Empty) {
 				//server found
 				connected = true;
-				Network.Connect (server_name, listenPort);	//connect after it's found
+				Network.Connect (serverAddress, listenPort);	//connect after it's found
 				status = "controller";				
 			}
 			break;
