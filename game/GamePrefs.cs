@@ -23,7 +23,7 @@ public class GamePrefs : MonoBehaviour {
 	public virtual void FindDocPath () {
 		if(!gameControl) return;
 		string NewPath=docPath+("/snowprefs"+gameControl.gameSlot+".txt");
-		string OldPath=string.Empty+("/snowprefs"+gameControl.gameSlot+".txt");
+		string OldPath="/snowprefs"+gameControl.gameSlot+".txt";
 		if(PlayerPrefs.GetString(NewPath,string.Empty)!=string.Empty&&PlayerPrefs.GetString(OldPath,string.Empty)==string.Empty) {
 			PlayerPrefs.SetString(OldPath,PlayerPrefs.GetString(NewPath,string.Empty));
 			PlayerPrefs.SetString(NewPath,string.Empty);
@@ -45,13 +45,12 @@ public class GamePrefs : MonoBehaviour {
 	}
 
 	public virtual void ReadPrefs () {
-		string tempString=string.Empty;
-		tempString=PlayerPrefs.GetString(filePath,string.Empty);
+		string tempString=PlayerPrefs.GetString(filePath,string.Empty);
 
 		if(tempString!=string.Empty) {
 			int itemID=0;
 			string itemArea=string.Empty;
-			tempFile=tempString.Split(char.Parse("\n"));
+			tempFile=tempString.Split('\n');
 			foreach(string line in tempFile) {
 				if(line==":tokens:") {
 					itemArea="tokens";

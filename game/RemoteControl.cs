@@ -29,7 +29,7 @@ public class RemoteControl : MonoBehaviour {
 	
 	private GameControl gameControl;
 	
-	private string lastserverData;
+	private string lastServerData;
 	
 	private string serverData;
 	
@@ -94,14 +94,14 @@ public class RemoteControl : MonoBehaviour {
 			// RemoteButtonControl also uses buttonID to choose its texture.
 			if (serverStatus == 1) {
 				buttonID = 0;
-				if (buttonState == 1 && !(buttonTime <= 1)) {
+				if (buttonState == 1 && buttonTime > 1) {
 					buttonTimer = Time.realtimeSinceStartup;
 					networkView.RPC("ButtonPressed", RPCMode.Server, buttonID);
 				}
 			}
 			else {
 				buttonID = 1;
-				if (buttonState == 1 && !(buttonTime <= 1)) {
+				if (buttonState == 1 && buttonTime > 1) {
 					buttonTimer = Time.realtimeSinceStartup;
 					networkView.RPC("ButtonPressed", RPCMode.Server, buttonID);
 				}
@@ -110,9 +110,9 @@ public class RemoteControl : MonoBehaviour {
 		else {
 			if (Network.peerType == NetworkPeerType.Server) {
 				serverData = string.Empty + gameControl.status + ":" + gameControl.menu;
-				if (lastserverData != serverData) {
+				if (lastServerData != serverData) {
 					networkView.RPC("ServerInfo", RPCMode.Others, serverData);
-					lastserverData = serverData;
+					lastServerData = serverData;
 				}
 			}
 		}
@@ -120,9 +120,7 @@ public class RemoteControl : MonoBehaviour {
 	
 	[RPC]
 	public virtual void ServerInfo (string text) {
-		var input = text;
-		var separators = new char[1] { char.Parse(":") };
-		var data = input.Split(separators);
+		var data = text.Split(':');
 		// With fewer than two fields, the previous status and menu are kept.
 		if (data.Length >= 2) {
 			serverStatus = UnityBuiltins.parseInt(data[0]);
@@ -146,8 +144,7 @@ public class RemoteControl : MonoBehaviour {
 	[RPC]
 	public virtual void RemoteInput (string text) {
 		inputData = text;
-		var separators = new char[1] { char.Parse(":") };
-		var data = inputData.Split(separators);
+		var data = inputData.Split(':');
 		// A message with fewer than four fields leaves all values unchanged. Any fourth field
 		// other than "1" clears crouch.
 		if (data.Length >= 4) {
@@ -165,7 +162,7 @@ public class RemoteControl : MonoBehaviour {
 	
 	public virtual void OnPlayerConnected () {
 		status = "screen";
-		lastserverData = string.Empty;
+		lastServerData = string.Empty;
 	}
 	
 	public virtual void OnPlayerDisconnected () {
@@ -193,7 +190,7 @@ public class RemoteControl : MonoBehaviour {
 		status = "off";
 		grabID = 10;
 		rotateID = 10;
-		lastserverData = "0:none";
+		lastServerData = "0:none";
 		serverData = "0:none";
 		serverMenu = "none";
 		hintText = string.Empty;

@@ -74,8 +74,8 @@ public class iPhoneCamera : MonoBehaviour
 		// kept out to 1500.
 		if (Screen.width == 480) {	// iPhone 3GS
 			float[] distances   		= new float[32];
-		  	for (int myCount = 0; myCount < distances.Length; myCount++) {
-		  		distances[myCount] = 150;
+		  	for (int layer = 0; layer < distances.Length; layer++) {
+		  		distances[layer] = 150;
 		  	}
 		  	distances[14] 				= 1500;
 		  	Camera.main.layerCullDistances = distances;
@@ -117,7 +117,7 @@ public class iPhoneCamera : MonoBehaviour
 		
 		// The camera rises 0.025 units per pixel of y delta and is kept between the target's
 		// height and 3 units above it.
-		transform.position		= new Vector3(transform.position.x, Mathf.Clamp(transform.position.y + y * 0.025f, target.position.y - 0, target.position.y + 3), transform.position.z);
+		transform.position		= new Vector3(transform.position.x, Mathf.Clamp(transform.position.y + y * 0.025f, target.position.y, target.position.y + 3), transform.position.z);
 		
 		moveCamera(angle, distance * 1.8f, 1, 10, mySwipeHeight, 0);	
 	}
@@ -140,7 +140,7 @@ public class iPhoneCamera : MonoBehaviour
 			return;
 		
 		transform.LookAt(wantedPosition);
-		transform.Translate(Vector3.forward * 0.0333f * dist * 1);
+		transform.Translate(Vector3.forward * 0.0333f * dist);
 		transform.LookAt(target.position + new Vector3(0, height, 0));
 	}
 	
@@ -221,7 +221,7 @@ public class iPhoneCamera : MonoBehaviour
 		var tilt							= -myTurnInput * maxZtilt;
 		var oldAngleZ						= transform.eulerAngles.z;
 		
-		var angleZ							= Mathf.LerpAngle(oldAngleZ, tilt, 1 * deltaTime);
+		var angleZ							= Mathf.LerpAngle(oldAngleZ, tilt, deltaTime);
 				
 		// Damp the rotation around the y-axis
 		currentRotationAngle 				= Mathf.LerpAngle (currentRotationAngle, wantedRotationAngle, myRotDamping);
@@ -247,9 +247,9 @@ public class iPhoneCamera : MonoBehaviour
 		transform.eulerAngles				= new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, angleZ);
 		
 		// Adjust viewing angle
-		var	angleY							= transform.eulerAngles.x - myLookUpOffset;
+		var	pitch							= transform.eulerAngles.x - myLookUpOffset;
 		
-		transform.eulerAngles				= new Vector3(angleY, transform.eulerAngles.y, transform.eulerAngles.z);
+		transform.eulerAngles				= new Vector3(pitch, transform.eulerAngles.y, transform.eulerAngles.z);
 		
 		// if gameover, camera up at speed
 		if (gameControl.status == 2)
