@@ -140,7 +140,7 @@ public class Boarder : MonoBehaviour {
 	/// </summary>
 	private int edgeLock = 0;
 	private ParticleEmitter grindParticles;
-	private float grindBaseEmmission;
+	private float grindBaseEmission;
 	
 	private Vector3 grindVector;
 	private Transform grindTransform;
@@ -253,7 +253,7 @@ public class Boarder : MonoBehaviour {
 		if (grindParticleObj) {
 			grindParticles = grindParticleObj.particleEmitter;
 			grindParticles.emit = false;
-			grindBaseEmmission = grindParticles.maxEmission;
+			grindBaseEmission = grindParticles.maxEmission;
 		}
 		
 		GameObject lineObject = (GameObject)Instantiate(boardTrail, new Vector3(0,0,0), Quaternion.identity);
@@ -770,7 +770,7 @@ public class Boarder : MonoBehaviour {
 			
 			AdjustAngle();
 			
-		}//!GameContrpol.status 0
+		}//!GameControl.status 0
 	}//update
 	
 	
@@ -957,11 +957,11 @@ public class Boarder : MonoBehaviour {
 				}
 				
 				// here's the skid marks!
-				GameObject tPos = myTrail[0];
-				GameObject nPos = myTrail[1];
+				GameObject tailPoint = myTrail[0];
+				GameObject nosePoint = myTrail[1];
 				
-				Vector3 nosePos = nPos.transform.position;
-				Vector3 tailPosition = tPos.transform.position;
+				Vector3 nosePos = nosePoint.transform.position;
+				Vector3 tailPosition = tailPoint.transform.position;
 				
 				RaycastHit hitSkid = new RaycastHit();
 				// Nose and tail points are dropped onto the ground below and raised by 0.1 so the

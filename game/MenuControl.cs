@@ -2069,15 +2069,15 @@ public class MenuControl : MonoBehaviour {
 				
 				
 				
-				int setNum = 0;
+				int missionPage = 0;
 				if(gameControl.missions.Length > 10) {
 					//can't go back past first set
 					if(missionXtarget < -50 ) if(GUI.Button(AddRect(new Rect(0,screenHeight-74,50,50), fromLeftRect), Resources.Load("arrowLeft"+platformSuffix) as Texture2D, "label") ||  (activeID != 0 && Pressed("scrollLeft"))) MissionScreen(-1);
 					 //can't go past ending of last set
 					if(missionXtarget > -900) if(GUI.Button(AddRect(new Rect(screenWidth-50,screenHeight-74,50,50), fromRightRect), Resources.Load("arrowRight"+platformSuffix) as Texture2D, "label") ||  (activeID != 0 && Pressed("scrollRight"))) MissionScreen(1);
 					
-					setNum = (int)(-missionXtarget/480.0f);
-					GUI.Label(new Rect((screenWidth*0.5f), screenHeight-68, 65,35), dotsGUI[setNum]);
+					missionPage = (int)(-missionXtarget/480.0f);
+					GUI.Label(new Rect((screenWidth*0.5f), screenHeight-68, 65,35), dotsGUI[missionPage]);
 				} else {
 					missionXoffset = 0;
 					scrollSpeed = 0;
@@ -2120,7 +2120,7 @@ public class MenuControl : MonoBehaviour {
 					}
 					
 					missionButtonRect = new Rect(buttonStartPosition.x+30,buttonStartPosition.y,80,80);
-					int selectID = i+1-(setNum*10);
+					int selectID = i+1-(missionPage*10);
 					tempRect = AddRect(missionButtonRect,fromRightRect);
 					if(pulse && activeID == selectID) tempRect = AddRect(tempRect,activeRect);
 					if(missionButtonRect.x > -150 && missionButtonRect.x < 600) {

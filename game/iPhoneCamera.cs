@@ -180,7 +180,7 @@ public class iPhoneCamera : MonoBehaviour
 		
 		// The target is raised by height for the LookAt and distance calls. Its original y is put
 		// back at the end, so the target is not left moved.
-		float vy			= target.position.y;
+		float targetY		= target.position.y;
 		target.position		= new Vector3(target.position.x, target.position.y + height, target.position.z);
 		
 		transform.LookAt (target);
@@ -195,7 +195,7 @@ public class iPhoneCamera : MonoBehaviour
 		
 		transform.LookAt(target);
 		
-		target.position	= new Vector3(target.position.x, vy, target.position.z);
+		target.position	= new Vector3(target.position.x, targetY, target.position.z);
 	}
 	
 	/// <summary>
